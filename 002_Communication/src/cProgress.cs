@@ -1,0 +1,4 @@
+namespace Communication
+{
+    public delegate void delProgress(object sender, Communication.cUpdateProgress oUpdateProgress);
+}
