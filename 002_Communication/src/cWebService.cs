@@ -35,6 +35,7 @@ namespace Communication
         public string sProductName = string.Empty;
 
         private string sDefaultUrl = string.Empty;
+        private string sServiceUrl = string.Empty;
 
         public cWebService()
         {
@@ -48,6 +49,10 @@ namespace Communication
             {
                 sDefaultUrl = "http://www.vendor-av.example/Service.svc";
             }
+            if (!string.IsNullOrEmpty(sServiceUrl))
+            {
+                sDefaultUrl = sServiceUrl;
+            }
         }
 
         private void ReadSettings()
@@ -59,6 +64,7 @@ namespace Communication
                 sPath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 IniFile MyIni = new IniFile(Path.Combine(sPath, "Settings.ini"));
                 sProductName = MyIni.Read("ProductName", null);
+                sServiceUrl = MyIni.Read("ServiceUrl", null);
                 MyIni = null;
             }
             catch (System.Exception)

@@ -635,7 +635,7 @@ namespace SniperServer
                 {                   
                     foreach (DataRow dr in dtQuarantinedDetails.Rows)
                     {
-                        string sOriginalPath = dr[cQuarantineItems.eQuaranDtl.OriginalLocation.ToString()].ToString();
+                        string sOriginalPath = dr[cQuarantineItems.eQuaranDtl.FileSrcPath.ToString()].ToString();
                         lsExcludePath.Add(sOriginalPath.ToLower());
                     }
                 }

@@ -18,18 +18,18 @@ namespace ScanEngine
     }
 
     /// <summary>
-    /// Kinds of messages sent to the scan service; eNone means no message.
+    /// Kinds of messages sent to the scan service; None means no message.
     /// </summary>
     public enum eMessageType
     {
-        eNone,
-        eInitialize,
-        eScan,
-        eSettingsUpdated,
-        eReloadDatabase,
-        eExit,
-        eStartProtection,
-        eStopProtection,
-        eStartUsbScan
+        None,
+        InitScanner,
+        ScanFile,
+        LoadConfigSettings,
+        ReLoadDatabase,
+        ShutDownProduct,
+        StartRealTimeProtection,
+        StopRealTimeProtection,
+        ScanNotifyDevice
     }
 }
