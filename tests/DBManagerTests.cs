@@ -1,0 +1,96 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using DBManager;
+using Xunit;
+
+namespace Tests
+{
+    public class DBManagerTests : TestFolder
+    {
+        [Fact]
+        public void NewDatabaseGetsTheSchemaAndAFailedBatchLeavesNoRow()
+        {
+            cDBManager oDb = new cDBManager("CT.db");
+            Assert.True(File.Exists(Path.Combine(sFolder, "CT.db")));
+            Assert.Equal(0L, oDb.Select("SELECT versionnumber FROM tblVersion").Rows[0][0]);
+
+            long nID;
+            oDb.Query("INSERT INTO tblManualExclusions(Location, Category) VALUES('a','File')", out nID);
+            Assert.Equal(1L, nID);
+            Assert.ThrowsAny<Exception>(() => oDb.Query(new List<string> { "INSERT INTO tblManualExclusions(Location) VALUES('b')", "INSERT INTO tblNoSuchTable VALUES(1)" }));
+            Assert.Single(oDb.Select("SELECT * FROM tblManualExclusions").Rows);
+            Assert.ThrowsAny<Exception>(() => oDb.Select("SELECT * FROM tblNoSuchTable"));
+        }
+
+        [Fact]
+        public void SettingsAreSavedReadBackAndUpdated()
+        {
+            cSetting oSetting = new cSetting();
+            oSetting.ActionOnVirus = 1;
+            oSetting.RemainingDays = 12;
+            oSetting.IsEnableUSBScan = false;
+            Assert.True(oSetting.Save());
+
+            cSetting oRead = new cSetting();
+            oRead.GetSettings();
+            Assert.Equal(1, oRead.ActionOnVirus);
+            Assert.Equal(12, oRead.RemainingDays);
+            Assert.False(oRead.IsEnableUSBScan);
+
+            oRead.RemainingDays = 3;
+            Assert.True(oRead.Save());
+            cSetting oAgain = new cSetting();
+            oAgain.GetSettings();
+            Assert.Equal(3, oAgain.RemainingDays);
+            Assert.Single(new cDBManager("CT.db").Select("SELECT * FROM tblSetting").Rows);
+        }
+
+        [Fact]
+        public void QuarantineItemsAreListedAndDeleted()
+        {
+            cQuarantineItems oItem = new cQuarantineItems { FileName = "a.exe", VirusName = "It's.Bad", FileSrcPath = "/x/a.exe", DateAdded = "2026-12-01" };
+            Assert.True(oItem.Save());
+            DataTable dt = oItem.GetQuarantinedItems();
+            Assert.Equal("It's.Bad", dt.Rows[0]["VirusName"]);
+            Assert.Single(oItem.GetQuarantinedItems(new DateTime(2026, 12, 11), 10).Rows);
+            Assert.Empty(oItem.GetQuarantinedItems(new DateTime(2026, 12, 5), 10).Rows);
+
+            oItem.ID = Convert.ToInt32(dt.Rows[0]["ID"]);
+            Assert.True(oItem.Delete());
+            Assert.Equal(0, oItem.GetCounts());
+        }
+
+        [Fact]
+        public void ScanHistoryAndSchedulesAreSavedListedAndDeleted()
+        {
+            cScanHistory oHistory = new cScanHistory { ScanType = "QuickScan", FileName = "log.txt", ScanDate = new DateTime(2026, 12, 1) };
+            Assert.True(oHistory.Save());
+            DataTable dt = oHistory.GetList();
+            Assert.Equal("QuickScan", dt.Rows[0]["ScanType"]);
+            Assert.True(oHistory.DeleteCurrent(Convert.ToInt64(dt.Rows[0]["ScanHistoryID"])));
+            Assert.Equal(0, oHistory.GetCountHistory());
+
+            cSchedule oSchedule = new cSchedule { ScheduleName = "Night", ScanType = "FullScan", StartDate = new DateTime(2026, 12, 1) };
+            Assert.True(oSchedule.Save());
+            Assert.Equal(1, oSchedule.GetCountSchedule("Night"));
+            Assert.True(oSchedule.Delete());
+            Assert.Empty(oSchedule.GetList().Rows);
+        }
+
+        [Fact]
+        public void SecureDeleteListReplacesTheOldOne()
+        {
+            cSecureDelete oSecureDelete = new cSecureDelete();
+            DataTable dt = new DataTable();
+            dt.Columns.Add("SecurePath");
+            dt.Columns.Add("FileFolderType");
+            dt.Rows.Add("/tmp/o'k", "File");
+            Assert.True(oSecureDelete.Save(dt));
+            Assert.True(oSecureDelete.Save(dt));
+            Assert.Equal("/tmp/o'k", oSecureDelete.GetList().Rows[0]["SecurePath"]);
+            Assert.Single(oSecureDelete.GetList().Rows);
+        }
+    }
+}
