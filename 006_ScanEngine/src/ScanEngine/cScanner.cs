@@ -1067,6 +1067,7 @@ namespace ScanEngine
                             // Request format: "2|<path>". Reply format: "<code>|<virus name>". A
                             // code above 0 means infected, -2 means suspicious, and 0 means clean.
                             // Any other code is logged as a scan error for that path.
+                            nScanResult = 0;
                             string sContent = "2" + "|" + sFilePath;
                             string sResult = m_MessageClient.SendMessage(sContent);  //communicate with file engine
 
