@@ -54,7 +54,7 @@ namespace DbUpdator
             finally
             {
                 Environment.ExitCode = nCurrentDbVersion;
-                Environment.Exit(0);
+                Environment.Exit(Environment.ExitCode);
             }
         }
 
@@ -347,7 +347,6 @@ namespace DbUpdator
                                     }
                                     oDBManager = null;
                                     oDTable = null;
-                                    File.Delete(oDb.Key);
                                 }
 
                                 // The local signatures and names are loaded once and shared by
@@ -392,6 +391,7 @@ namespace DbUpdator
                                     {
                                         nCurrentDbVersion = kvpDeleteFile.Value;
                                     }
+                                    File.Delete(kvpDeleteFile.Key);
                                 }
 
                                 if (oSiglist1 != null)
