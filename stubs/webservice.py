@@ -22,6 +22,11 @@ REFUSALS = {
 
 
 class Handler(BaseHTTPRequestHandler):
+    protocol_version = 'HTTP/1.1'
+
+    def log_message(self, *args):
+        pass
+
     def answer(self, body, content_type='text/xml'):
         data = body if isinstance(body, bytes) else body.encode('utf-8')
         self.send_response(200)

@@ -618,6 +618,7 @@ namespace Communication
                 }
                 if (resp != null)
                 {
+                    resp.Close();
                     resp = null;
                 }
                 if (sr != null)
@@ -681,6 +682,7 @@ namespace Communication
                 }
                 if (myResp != null)
                 {
+                    myResp.Close();
                     myResp = null;
                 }
                 if (responSr != null)
