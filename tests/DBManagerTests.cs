@@ -25,6 +25,36 @@ namespace Tests
         }
 
         [Fact]
+        public void RegistrationUserPathAndUpgradeSettingsAreSavedAndReadBack()
+        {
+            cCustUpdate oCustomer = new cCustUpdate(sFolder);
+            Assert.False(oCustomer.CheckIsRegistered());
+            oCustomer.CustName = "O'Neil";
+            Assert.True(oCustomer.Save());
+            long nID = (long)oCustomer.GetList().Rows[0]["ID"];
+            oCustomer.CustName = "Ann";
+            Assert.True(oCustomer.Update(nID));
+            Assert.Equal("Ann", oCustomer.GetList().Rows[0]["CustName"]);
+            Assert.True(oCustomer.Delete(nID));
+            Assert.False(oCustomer.CheckIsRegistered());
+
+            cUserScan oUserScan = new cUserScan();
+            oUserScan.UserPath = "/home/user";
+            Assert.True(oUserScan.Save());
+            cUserScan oUserRead = new cUserScan();
+            oUserRead.GetUserPath();
+            Assert.Equal("/home/user", oUserRead.UserPath);
+
+            cAppUpgrade oUpgrade = new cAppUpgrade(sFolder);
+            oUpgrade.LicenseDays = 30;
+            Assert.True(oUpgrade.Save());
+            cAppUpgrade oUpgradeRead = new cAppUpgrade(sFolder);
+            oUpgradeRead.GetSettings();
+            Assert.Equal(30, oUpgradeRead.LicenseDays);
+            Assert.False(oUpgradeRead.IsActivated);
+        }
+
+        [Fact]
         public void SettingsAreSavedReadBackAndUpdated()
         {
             cSetting oSetting = new cSetting();
