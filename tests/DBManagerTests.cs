@@ -46,12 +46,15 @@ namespace Tests
             Assert.Equal("/home/user", oUserRead.UserPath);
 
             cAppUpgrade oUpgrade = new cAppUpgrade(sFolder);
-            oUpgrade.LicenseDays = 30;
+            oUpgrade.LicenseDays = 45;
             Assert.True(oUpgrade.Save());
             cAppUpgrade oUpgradeRead = new cAppUpgrade(sFolder);
             oUpgradeRead.GetSettings();
-            Assert.Equal(30, oUpgradeRead.LicenseDays);
+            Assert.Equal(45, oUpgradeRead.LicenseDays);
             Assert.False(oUpgradeRead.IsActivated);
+            cSetting oSetting = new cSetting();
+            oSetting.GetSettings();
+            Assert.Equal(45, oSetting.LicenseDays);
         }
 
         [Fact]
@@ -107,6 +110,51 @@ namespace Tests
             Assert.Equal(1, oSchedule.GetCountSchedule("Night"));
             Assert.True(oSchedule.Delete());
             Assert.Empty(oSchedule.GetList().Rows);
+        }
+
+        [Fact]
+        public void TwoSavedRowsAreEachReadBackByTheirID()
+        {
+            cBrowserCleanStatus oStatus = new cBrowserCleanStatus();
+            Assert.True(oStatus.Save());
+            Assert.True(oStatus.Save());
+            oStatus.ID = 2;
+            oStatus.cookiesIntExpl = 1;
+            Assert.True(oStatus.Update());
+            for (int nID = 1; nID <= 2; nID++)
+            {
+                cBrowserCleanStatus oRead = new cBrowserCleanStatus { ID = nID };
+                oRead.getBrowserCheckedStatus();
+                Assert.Equal(nID == 1 ? 1 : 0, oRead.intCachefirefox);
+                Assert.Equal(nID == 1 ? 1 : 0, oRead.recentUrlIntExpl);
+                Assert.Equal(1, oRead.cookiesIntExpl);
+            }
+
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(new cCleanCategory { CategoryName = "Cat" + i, CleanStatus = i == 0, LastScan = new DateTime(2026, 12, 1 + i) }.Save());
+                Assert.True(new cCleanTitles { CleanTitle = "Title" + i, CleanAppID = 7 + i, CheckedStatus = i }.Save());
+                Assert.True(new cDistrict { DistrictName = "District" + i, StateID = 3 + i }.Save() > 0);
+                Assert.True(new cSchedule { ScheduleName = "Schedule" + i, StartDate = new DateTime(2026, 12, 1 + i) }.Save());
+            }
+            for (int i = 0; i < 2; i++)
+            {
+                cCleanCategory oCategory = new cCleanCategory();
+                oCategory.GetUrlCategoryName(4 + i);
+                Assert.Equal(new object[] { 4L + i, "Cat" + i, i == 0, new DateTime(2026, 12, 1 + i) }, new object[] { oCategory.ID, oCategory.CategoryName, oCategory.CleanStatus, oCategory.LastScan });
+
+                cCleanTitles oTitle = new cCleanTitles();
+                oTitle.GetUrlCategory(1 + i);
+                Assert.Equal(new object[] { 1L + i, "Title" + i, 7 + i, i }, new object[] { oTitle.ID, oTitle.CleanTitle, oTitle.CleanAppID, oTitle.CheckedStatus });
+
+                cDistrict oDistrict = new cDistrict();
+                oDistrict.GetUrlCategory(2 + i);
+                Assert.Equal(new object[] { 2L + i, "District" + i, 3L + i }, new object[] { oDistrict.ID, oDistrict.DistrictName, oDistrict.StateID });
+
+                cSchedule oSchedule = new cSchedule();
+                oSchedule.GetSchedules(1 + i);
+                Assert.Equal(new object[] { 1L + i, "Schedule" + i, new DateTime(2026, 12, 1 + i) }, new object[] { oSchedule.ID, oSchedule.ScheduleName, oSchedule.StartDate });
+            }
         }
 
         [Fact]

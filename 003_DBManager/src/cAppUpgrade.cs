@@ -133,7 +133,7 @@ namespace DBManager
         public cAppUpgrade(string sDatabasePath)
         {
             // The database file name is fixed; only its folder comes from the caller.
-            oDBManager = new cDBManager("CT.Db", sDatabasePath);
+            oDBManager = new cDBManager("CT.db", sDatabasePath);
 
             // IF NOT EXISTS leaves an existing tblSetting untouched, so a column added here never
             // reaches a table created earlier; Save and GetSettings name columns by name and will

@@ -320,7 +320,36 @@ namespace DBManager
 
             try
             {
-                
+                // Reads the row whose ID is the ID property; no row leaves the fields unchanged.
+                oTable = oDBManager.Select("SELECT * FROM tblBrowserStatus WHERE ID=@ID", new SQLiteParameter("@ID", ID));
+                if (oTable != null && oTable.Rows.Count > 0)
+                {
+                    DataRow oRow = oTable.Rows[0];
+                    m_intCachefirefox = Convert.ToInt32(oRow["intCachefirefox"]);
+                    m_intHistoryfirefox = Convert.ToInt32(oRow["intHistoryfirefox"]);
+                    m_intCookiesfirefox = Convert.ToInt32(oRow["intCookiesfirefox"]);
+                    m_intDownloadHistoryfirefox = Convert.ToInt32(oRow["intDownloadHistoryfirefox"]);
+                    m_intCacheChrome = Convert.ToInt32(oRow["intCacheChrome"]);
+                    m_intHistoryChrome = Convert.ToInt32(oRow["intHistoryChrome"]);
+                    m_intCookiesChrome = Convert.ToInt32(oRow["intCookiesChrome"]);
+                    m_intDownloadHistoryChrome = Convert.ToInt32(oRow["intDownloadHistoryChrome"]);
+                    m_emptyRecycleBin = Convert.ToInt32(oRow["emptyRecycleBin"]);
+                    m_tempFilesSystem = Convert.ToInt32(oRow["tempFilesSystem"]);
+                    m_winErrorReport = Convert.ToInt32(oRow["winErrorReport"]);
+                    m_winLogFiles = Convert.ToInt32(oRow["winLogFiles"]);
+                    m_recentDocs = Convert.ToInt32(oRow["recentDocs"]);
+                    m_runStartMenu = Convert.ToInt32(oRow["runStartMenu"]);
+                    m_thumbCache = Convert.ToInt32(oRow["thumbCache"]);
+                    m_tastBarJumpList = Convert.ToInt32(oRow["tastBarJumpList"]);
+                    m_tempIntFilesIntExpl = Convert.ToInt32(oRow["tempIntFilesIntExpl"]);
+                    m_historyIntExpl = Convert.ToInt32(oRow["historyIntExpl"]);
+                    m_cookiesIntExpl = Convert.ToInt32(oRow["cookiesIntExpl"]);
+                    m_recentUrlIntExpl = Convert.ToInt32(oRow["recentUrlIntExpl"]);
+                }
+            }
+            catch (Exception ex)
+            {
+                cErrorLog.WriteLog("cBrowserCleanStatus", "getBrowserCheckedStatus", ex.Message);
             }
             finally
             {

@@ -229,13 +229,13 @@ namespace DBManager
                 if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
                 {
                     if (dtUrlCategory.Rows[0]["ID"] != null)
-                        ID = (long)dtUrlCategory.Rows[0]["ID"];
+                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
 
                     if (dtUrlCategory.Rows[0]["CategoryName"] != null && dtUrlCategory.Rows[0]["CategoryName"].GetType() != typeof(System.DBNull))
                         m_CategoryName = dtUrlCategory.Rows[0]["CategoryName"].ToString();
 
                     if (dtUrlCategory.Rows[0]["CleanStatus"] != null && dtUrlCategory.Rows[0]["CleanStatus"].GetType() != typeof(System.DBNull))
-                        m_CleanStatus = (bool)dtUrlCategory.Rows[0]["CleanStatus"];
+                        m_CleanStatus = Convert.ToBoolean(dtUrlCategory.Rows[0]["CleanStatus"]);
 
                     if (dtUrlCategory.Rows[0]["LastScan"] != null && dtUrlCategory.Rows[0]["LastScan"].GetType() != typeof(System.DBNull))
                         m_lastScan = (long)dtUrlCategory.Rows[0]["LastScan"];

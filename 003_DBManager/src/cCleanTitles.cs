@@ -281,16 +281,16 @@ namespace DBManager
                 if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
                 {
                     if (dtUrlCategory.Rows[0]["ID"] != null)
-                        ID = (long)dtUrlCategory.Rows[0]["ID"];
+                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
 
                     if (dtUrlCategory.Rows[0]["CleanTitle"] != null && dtUrlCategory.Rows[0]["CleanTitle"].GetType() != typeof(System.DBNull))
                         m_CleanTitle = dtUrlCategory.Rows[0]["CleanTitle"].ToString();
 
                     if (dtUrlCategory.Rows[0]["CleanAppID"] != null && dtUrlCategory.Rows[0]["CleanAppID"].GetType() != typeof(System.DBNull))
-                        m_CleanAppID = (int)dtUrlCategory.Rows[0]["CleanAppID"];
+                        m_CleanAppID = Convert.ToInt32(dtUrlCategory.Rows[0]["CleanAppID"]);
 
                     if (dtUrlCategory.Rows[0]["CheckedStatus"] != null && dtUrlCategory.Rows[0]["CheckedStatus"].GetType() != typeof(System.DBNull))
-                        m_CheckedStatus = (int)dtUrlCategory.Rows[0]["CheckedStatus"];
+                        m_CheckedStatus = Convert.ToInt32(dtUrlCategory.Rows[0]["CheckedStatus"]);
                 }
             }
             catch (Exception ex)

@@ -140,7 +140,7 @@ namespace DBManager {
         public cCustUpdate(string sDatabasePath) {
             // This table lives in the file opened with the given path, while the browser and
             // clean-app tables open their file with a null path.
-            oDBManager = new cDBManager("CT.Db", sDatabasePath);
+            oDBManager = new cDBManager("CT.db", sDatabasePath);
 
             // CREATE TABLE IF NOT EXISTS makes the constructor safe to run on every start, but it
             // never alters an existing table, so a new column must be added by a separate

@@ -74,12 +74,13 @@ namespace DBManager
             }
         }
 
-        public DataTable Select(string sSQL)
+        public DataTable Select(string sSQL, params SQLiteParameter[] arrParameters)
         {
             DataTable dt = new DataTable();
             using (SQLiteConnection oConnection = new SQLiteConnection(m_sConnectionString))
             using (SQLiteDataAdapter oAdapter = new SQLiteDataAdapter(sSQL, oConnection))
             {
+                oAdapter.SelectCommand.Parameters.AddRange(arrParameters);
                 oAdapter.Fill(dt);
             }
             return dt;

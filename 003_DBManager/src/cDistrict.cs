@@ -195,7 +195,7 @@ namespace DBManager
                 if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
                 {
                     if (dtUrlCategory.Rows[0]["ID"] != null)
-                        ID = (long)dtUrlCategory.Rows[0]["ID"];
+                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
 
                     if (dtUrlCategory.Rows[0]["DistrictName"] != null && dtUrlCategory.Rows[0]["DistrictName"].GetType() != typeof(System.DBNull))
                         m_DistrictName = dtUrlCategory.Rows[0]["DistrictName"].ToString();

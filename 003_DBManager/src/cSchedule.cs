@@ -3,6 +3,7 @@ namespace DBManager
     using Common;
     using System;
     using System.Data;
+    using System.Data.SQLite;
 
     /// <summary>
     /// Holds one scan schedule in tblSchedule. Dates are stored as DateTime ticks.
@@ -241,9 +242,8 @@ namespace DBManager
             DataTable oDataTable = null;
             try
             {
-                // The ID argument is not used in the query. Fields come from whichever row SQLite
-                // returns first, and an empty table leaves them unchanged.
-                oDataTable = this.oDBManager.Select("SELECT * FROM tblSchedule");
+                // A missing ID leaves the fields unchanged.
+                oDataTable = this.oDBManager.Select("SELECT * FROM tblSchedule WHERE ID=@ID", new SQLiteParameter("@ID", ID));
                 if (oDataTable != null && oDataTable.Rows.Count > 0)
                 {
                     if ((oDataTable.Rows[0]["ID"] != null))
