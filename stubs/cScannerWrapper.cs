@@ -3,10 +3,14 @@
 // tblmalwarenames, the tables DbUpdator merges) and in the whitelist SniperW.SNI (table
 // tblwhitelist, column sig) of the trusted folder. ScanFile returns 1 with the signature name for
 // a detection, 0 for a clean or whitelisted file and -1 when the file cannot be read.
+// The real engine runs where file names ignore case, and its callers lower-case every path; so
+// when the given path does not exist, this one hashes the first file whose path matches it
+// ignoring case, folder by folder.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using Common;
 using DBManager;
@@ -54,7 +58,7 @@ namespace ScanEngine
             try
             {
                 using (MD5 oMD5 = MD5.Create())
-                using (FileStream oStream = File.OpenRead(sFilePath))
+                using (FileStream oStream = File.OpenRead(FindIgnoringCase(sFilePath)))
                 {
                     sHash = BitConverter.ToString(oMD5.ComputeHash(oStream)).Replace("-", "").ToLower();
                 }
@@ -70,6 +74,19 @@ namespace ScanEngine
             }
             sVirusName = string.Empty;
             return 0;
+        }
+
+        private static string FindIgnoringCase(string sPath)
+        {
+            string sParent = Path.GetDirectoryName(sPath);
+            if (File.Exists(sPath) || Directory.Exists(sPath) || string.IsNullOrEmpty(sParent))
+            {
+                return sPath;
+            }
+            sParent = FindIgnoringCase(sParent);
+            string sName = Path.GetFileName(sPath);
+            return (Directory.Exists(sParent) ? Directory.EnumerateFileSystemEntries(sParent) : Enumerable.Empty<string>())
+                .FirstOrDefault(x => string.Equals(Path.GetFileName(x), sName, StringComparison.OrdinalIgnoreCase)) ?? sPath;
         }
 
         public void FreeScannerWrapper()

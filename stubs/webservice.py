@@ -3,7 +3,7 @@
 # is not available. This one answers on 127.0.0.1 from the files of a data folder:
 #   getappversion -> appversion.xml, getNews -> news.xml,
 #   GetDbUpdate/<version> -> one cUpdateDetail per updates/<n>.db with n above <version>,
-#   updates/<file> -> the file itself.
+#   updates/<file> -> the file itself (404 when it is not there; no updates folder, no updates).
 # Every licence, trial, registration and key call is refused: no key is valid, no days remain.
 # Usage: python3 webservice.py PORT [DATA_FOLDER]   (DATA_FOLDER defaults to stubs/webservice)
 import os, sys, time
@@ -53,7 +53,7 @@ class Handler(BaseHTTPRequestHandler):
             base = 'http://%s/Service.svc/updates/' % self.headers.get('Host')
             items = []
             folder = os.path.join(DATA, 'updates')
-            for name in sorted(os.listdir(folder), key=lambda n: int(n.split('.')[0]) if n.split('.')[0].isdigit() else 0):
+            for name in sorted(os.listdir(folder) if os.path.isdir(folder) else [], key=lambda n: int(n.split('.')[0]) if n.split('.')[0].isdigit() else 0):
                 stem = name.split('.')[0]
                 if stem.isdigit() and int(stem) > version:
                     items.append('<cUpdateDetail><DBVersion>%s</DBVersion><DbUrl>%s</DbUrl><FileSize>%d</FileSize><FileName>%s</FileName></cUpdateDetail>'
@@ -61,6 +61,8 @@ class Handler(BaseHTTPRequestHandler):
             return self.answer('<cUpdate><UpdateList>%s</UpdateList></cUpdate>' % ''.join(items))
         if call == 'updates':
             name = os.path.basename(path.split('/', 1)[1])
+            if not os.path.isfile(os.path.join(DATA, 'updates', name)):
+                return self.send_error(404)
             with open(os.path.join(DATA, 'updates', name), 'rb') as f:
                 return self.answer(f.read(), 'application/octet-stream')
         if call in REFUSALS:

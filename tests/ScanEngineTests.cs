@@ -100,7 +100,7 @@ namespace Tests
         [Fact]
         public void QuickScanScansStartUpPrograms()
         {
-            Environment.SetEnvironmentVariable("windir", sFolder);
+            Environment.SetEnvironmentVariable("windir", null);
             using (RegistryKey oRun = Registry.CurrentUser.CreateSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run"))
             {
                 oRun.SetValue("SniperTest", sBad);
@@ -113,6 +113,7 @@ namespace Tests
                 Assert.Equal(sBad, oScanner.lsVirusInfo.Single().sFilePath);
                 Assert.Equal(1, oScanner.StartupObjectCount);
                 Assert.Contains(lsProgress, x => x.ScanState == eScanState.eStartup && x.TotalFileCount == 1);
+                Assert.Contains(lsProgress, x => x.ScanState == eScanState.eRegistry);
             }
             finally
             {
@@ -121,6 +122,21 @@ namespace Tests
                     oRun.DeleteValue("SniperTest");
                 }
             }
+        }
+
+        [Fact]
+        public void OneScannerScansTwiceFirstWithoutAHandler()
+        {
+            cScanner oScanner = new cScanner(sFolder) { MessageClient = StartScanService() };
+            oScanner.Scan(cScanner.eScanType.CustomScan, new List<string> { sBad });
+            Assert.Equal(sBad, oScanner.lsVirusInfo.Single().sFilePath);
+
+            oScanner.Stop();
+            List<cScanProgress> lsProgress = new List<cScanProgress>();
+            oScanner.ScanProgress += (sender, oProgress) => lsProgress.Add(oProgress);
+            oScanner.Scan(cScanner.eScanType.CustomScan, new List<string> { sBad });
+            Assert.Equal(sBad, oScanner.lsVirusInfo.Single().sFilePath);
+            Assert.Equal(1, lsProgress.Last().InfectedFileCount);
         }
 
         [Fact]
@@ -151,6 +167,7 @@ namespace Tests
                     oPaused.Set();
                 }
             };
+            oScanner.IsScanPause(true);
             Thread oThread = new Thread(() => oScanner.Scan(cScanner.eScanType.CustomScan, new List<string> { sBad }));
             oThread.Start();
             Assert.True(oPaused.WaitOne(20000));

@@ -18,8 +18,9 @@ namespace Tests
 
         public SniperServerTests()
         {
-            sBad = WriteFile("device/bad.exe", "MZ-infected-sample");
-            sGood = WriteFile("clean/good.exe", "MZ-clean-sample");
+            // Capital letters: the server lower-cases every path it is sent.
+            sBad = WriteFile("Device/bad.exe", "MZ-infected-sample");
+            sGood = WriteFile("Clean/good.exe", "MZ-clean-sample");
             WriteSignatures(sFolder, "signature.db", 1, 1, Md5(sBad));
         }
 
@@ -45,6 +46,7 @@ namespace Tests
                 Assert.Equal("True", sLoaded);
                 Assert.Equal("1|Test.Sample0", Send("SniperServer", "2|" + sBad));
                 Assert.Equal("0|", Send("SniperServer", "2|" + sGood));
+                Assert.Equal("-1|", Send("SniperServer", "2|" + sGood + ".missing"));
                 Assert.Equal("0", Send("SniperServerForClient", sBad, true));
                 Assert.Equal("1", Send("SniperServerForClient", sGood, true));
                 Assert.True(File.Exists(sBad));

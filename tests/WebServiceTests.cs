@@ -100,6 +100,9 @@ namespace Tests
                 byte[] arrFile = new WebClient().DownloadData(oDetail.DbUrl);
                 Assert.Equal(oDetail.FileSize, arrFile.Length);
                 Assert.Equal(File.ReadAllBytes(Path.Combine(sFolder, "data", "updates", "2.db")), arrFile);
+                Directory.Delete(Path.Combine(sFolder, "data", "updates"), true);
+                Assert.Empty(oService.GetDBUpdates(1).UpdateList);
+                Assert.Throws<WebException>(() => new WebClient().DownloadData(oDetail.DbUrl));
             }
             finally
             {

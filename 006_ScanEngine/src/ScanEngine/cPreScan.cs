@@ -122,15 +122,15 @@ namespace ScanEngine
                 m_TotalMemoryObjectCount = allRunningProcess.Count;
 
                 // Lower-cased because process paths are compared with StartsWith, which is
-                // case-sensitive.
-                string sWindowsPath = Environment.GetEnvironmentVariable("windir").ToLower();
+                // case-sensitive. Without windir (off Windows) no process is dropped.
+                string sWindowsPath = Environment.GetEnvironmentVariable("windir")?.ToLower();
 
                 List<string> lsFiles = new List<string>();
                 // Processes under the Windows folder are removed so their folders are not walked;
                 // the collected list is discarded right after.
                 allRunningProcess.RemoveAll(X =>
                 {
-                    if (X.StartsWith(sWindowsPath))
+                    if (sWindowsPath != null && X.StartsWith(sWindowsPath))
                     {
                         lsFiles.Add(X);
                         return true;

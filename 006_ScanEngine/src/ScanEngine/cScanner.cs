@@ -30,6 +30,10 @@ namespace ScanEngine
 
         delScanProgress m_ScanProgress;
         /// <summary>
+        /// Guards the progress counters; the handler itself may be null.
+        /// </summary>
+        readonly object m_oScanProgressLock = new object();
+        /// <summary>
         /// Add and remove use a compare-and-swap loop, so handlers can be attached from any thread
         /// without a lock. If another thread changes the delegate between the read and the swap,
         /// the loop retries with the newer value.
@@ -189,12 +193,17 @@ namespace ScanEngine
         /// </summary>
         public void IsScanPause(bool bPauseScan)
         {
-            oPreScan.IsScanPause(bPauseScan);
+            // With no scan running there is nothing to pause or resume, as with Stop.
+            ManualResetEvent oPauseScanEvent = m_oPauseScanEvent;
+            if (oPauseScanEvent == null)
+                return;
+            if (oPreScan != null)
+                oPreScan.IsScanPause(bPauseScan);
 
             m_bPauseScan = bPauseScan;
             if (!bPauseScan)
             {
-                m_oPauseScanEvent.Set();
+                oPauseScanEvent.Set();
             }
         }
         /// <summary>
@@ -250,6 +259,9 @@ namespace ScanEngine
                 m_lsVirusInfo = new List<cVirusInfo>();
                 lstSuspiciousFiles = new List<string>();
                 m_nScannedFileCount = 0;
+                m_bParsingCompeleted = false;
+                m_nFilePathListNo = 0;
+                m_bAbortScan = false;
 
                 PauseScan();
                 if (m_bAbortScan)
@@ -392,14 +404,14 @@ namespace ScanEngine
                 m_MemoryObjectScannedCount = m_lsRunningProcess.Count;
                 m_nScannedFileCount = 0;
                 SendEventToUI();
-                string sWindowsPath = Environment.GetEnvironmentVariable("windir").ToLower();
+                string sWindowsPath = Environment.GetEnvironmentVariable("windir")?.ToLower();
                 List<string> lsFiles = new List<string>();
                 // Removes process paths that begin with the lowercased windir value, so the
                 // folders under the Windows directory are not walked later. The removed paths are
-                // collected in lsFiles and then discarded.
+                // collected in lsFiles and then discarded. Without windir nothing is removed.
                 m_lsRunningProcess.RemoveAll(X =>
                 {
-                    if (X.StartsWith(sWindowsPath))
+                    if (sWindowsPath != null && X.StartsWith(sWindowsPath))
                     {
                         lsFiles.Add(X);
                         return true;
@@ -470,7 +482,7 @@ namespace ScanEngine
                 SendEventToUI();
                 m_lsRunningProcess = new List<string>();
                 cRunningProcess.GetRunningProcess(ref m_lsRunningProcess);
-                string sWindowsPath = Environment.GetEnvironmentVariable("windir").ToLower();
+                string sWindowsPath = Environment.GetEnvironmentVariable("windir")?.ToLower();
                 List<string> lsFiles = new List<string>();
                 foreach (string sFP in m_lsRunningProcess)
                 {
@@ -543,7 +555,7 @@ namespace ScanEngine
             {
                 if (oRegKey != null)
                 {
-                    lock (m_ScanProgress)
+                    lock (m_oScanProgressLock)
                     {
                         m_sLastScannedFilePath = oRegKey.Name;
 
@@ -810,7 +822,7 @@ namespace ScanEngine
                     }
                     return;
                 }
-                lock (m_ScanProgress)
+                lock (m_oScanProgressLock)
                 {
                     m_sLastScannedFilePath = sFilePath;
 
@@ -1132,7 +1144,7 @@ namespace ScanEngine
                             // completes.
                             if (nScanResult > 0)
                             {
-                                lock (m_ScanProgress)
+                                lock (m_oScanProgressLock)
                                 {
                                     m_nScannedFileCount = m_nScannedFileCount + _TempScannedFileCount;
                                     m_sLastScannedFilePath = sFilePath;
@@ -1168,7 +1180,7 @@ namespace ScanEngine
         {
             try
             {
-                lock (m_ScanProgress)
+                lock (m_oScanProgressLock)
                 {
                     PauseScan();
                     if (m_bAbortScan)
