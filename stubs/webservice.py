@@ -60,10 +60,10 @@ class Handler(BaseHTTPRequestHandler):
                                  % (stem, escape(base + name), os.path.getsize(os.path.join(folder, name)), escape(name)))
             return self.answer('<cUpdate><UpdateList>%s</UpdateList></cUpdate>' % ''.join(items))
         if call == 'updates':
-            name = os.path.basename(path.split('/', 1)[1])
-            if not os.path.isfile(os.path.join(DATA, 'updates', name)):
+            name = os.path.join(DATA, 'updates', os.path.basename(path.split('/', 1)[1]))
+            if not os.path.isfile(name):
                 return self.send_error(404)
-            with open(os.path.join(DATA, 'updates', name), 'rb') as f:
+            with open(name, 'rb') as f:
                 return self.answer(f.read(), 'application/octet-stream')
         if call in REFUSALS:
             now = int(time.time() * 10**7)
