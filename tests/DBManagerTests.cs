@@ -170,5 +170,25 @@ namespace Tests
             Assert.Equal("/tmp/o'k", oSecureDelete.GetList().Rows[0]["SecurePath"]);
             Assert.Single(oSecureDelete.GetList().Rows);
         }
+
+        [Fact]
+        public void PasswordsAreCheckedWithoutBeingStored()
+        {
+            cLogin oLogin = new cLogin { UserName = "admin", Password = "s3cret" };
+            Assert.True(oLogin.Save());
+            Assert.True(new cLogin { Password = "s3cret" }.IsValidated());
+            Assert.False(new cLogin { Password = "wrong" }.IsValidated());
+
+            cPC_Settings oPcSettings = new cPC_Settings { PWD = "s3cret", CurrentAgeCategory = "Teen" };
+            Assert.True(oPcSettings.Save());
+            oPcSettings = new cPC_Settings();
+            oPcSettings.GetPC_Settings();
+            oPcSettings.CurrentAgeCategory = "Adult";
+            Assert.True(oPcSettings.Save());
+            Assert.True(oPcSettings.IsValidated("s3cret"));
+            Assert.False(oPcSettings.IsValidated("wrong"));
+
+            Assert.DoesNotContain("s3cret", File.ReadAllText(Path.Combine(sFolder, "CT.db")));
+        }
     }
 }

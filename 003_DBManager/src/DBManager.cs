@@ -1,6 +1,7 @@
 using System;
 
 using System.Data;
+using System.Security.Cryptography;
 
 
 namespace DBManager
@@ -10,6 +11,23 @@ namespace DBManager
         public static string Escape(string sValue)
         {
             return sValue == null ? string.Empty : sValue.Replace("'", "''");
+        }
+    }
+
+    /// <summary>
+    /// Passwords are kept as a PBKDF2 hash, so the database file never holds them. The salt is
+    /// fixed because the checks look the hash up in SQL. An empty password stays empty.
+    /// </summary>
+    internal static class cPasswordHash
+    {
+        public static string Hash(string sPassword)
+        {
+            if (string.IsNullOrEmpty(sPassword))
+                return string.Empty;
+            using (Rfc2898DeriveBytes oHash = new Rfc2898DeriveBytes(sPassword, System.Text.Encoding.UTF8.GetBytes("DBManager.Password"), 10000, HashAlgorithmName.SHA256))
+            {
+                return Convert.ToBase64String(oHash.GetBytes(32));
+            }
         }
     }
 
@@ -46,7 +64,7 @@ namespace DBManager
         public string Password
         {
             get { return m_Password; }
-            set { m_Password = value; }
+            set { m_Password = cPasswordHash.Hash(value); }
         }
 
 

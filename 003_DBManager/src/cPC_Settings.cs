@@ -23,7 +23,7 @@ namespace DBManager
         public string PWD
         {
             get { return m_sPassword; }
-            set { m_sPassword = value; }
+            set { m_sPassword = cPasswordHash.Hash(value); }
         }
 
         bool m_IsVerifiedUser;
@@ -141,7 +141,7 @@ namespace DBManager
                 {
                     return bIsValid;
                 }
-                sSQL = "SELECT * FROM tblPC_Settings Where Password='" + SqlText(sPassword) + "'";
+                sSQL = "SELECT * FROM tblPC_Settings Where Password='" + SqlText(cPasswordHash.Hash(sPassword)) + "'";
                 dtPCSettings = oDBManager.Select(sSQL);
 
                 if (dtPCSettings.Rows.Count > 0)

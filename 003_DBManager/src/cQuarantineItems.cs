@@ -133,15 +133,17 @@ namespace DBManager
 
         public bool Update()
         {
+            bool bStatus = false;
             string sSQL = string.Empty;
             try
             {
                 sSQL = "UPDATE tblSA_QuarantineResult SET " +
                                 "isDeleteSetting = '" + m_isDeleteSetting + "' Where ID=" + ID;
                 oDBManager.Query(sSQL);
+                bStatus = true;
             }
-            catch (Exception) { }
-            return true;
+            catch (Exception ex) { Common.cErrorLog.WriteLog("cSA_QuarantineResult", "Update", ex.Message); }
+            return bStatus;
         }
         public bool IsAnalysed()
         {
@@ -179,7 +181,7 @@ namespace DBManager
             try
             {
                 dtBlockedURLs = oDBManager.Select("SELECT * FROM tblSA_QuarantineResult Where isDeleteSetting = 0");
-                if (dtBlockedURLs != null || dtBlockedURLs.Rows.Count > 0)
+                if (dtBlockedURLs != null && dtBlockedURLs.Rows.Count > 0)
                 {
                     return dtBlockedURLs;
                 }
@@ -203,7 +205,7 @@ namespace DBManager
                         dt.Rows.Add(dr.ItemArray);
                     }
                 }
-                if (dt != null || dt.Rows.Count > 0)
+                if (dt != null && dt.Rows.Count > 0)
                 {
                     return dt;
                 }

@@ -73,7 +73,7 @@ namespace DBManager
                 }
                 else
                 {
-                    sSQL = "DELETE FROM tblCustomScan WHERE ID=" + ID;
+                    sSQL = "DELETE FROM tblSecureDelete WHERE ID=" + ID;
                 }
             }
             catch (Exception ex)

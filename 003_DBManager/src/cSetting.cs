@@ -689,7 +689,7 @@ namespace DBManager
                 // Only the first returned row, Rows[0], is copied into the fields. Any further
                 // rows in the table are ignored.
                 DT = oDBManager.Select("SELECT * FROM tblSetting");
-                if (DT == null || DT.Rows.Count > 0)
+                if (DT != null && DT.Rows.Count > 0)
                 {
                     if (DT.Rows[0]["ID"] != null)
                     {
