@@ -43,11 +43,11 @@ namespace Communication
 
             if (sProductName.ToUpper() == "VENDOR TOTAL SECURITY")
             {
-                sDefaultUrl = "http://www.vendor-corp.example/Service.svc";
+                sDefaultUrl = "https://www.vendor-corp.example/Service.svc";
             }
             else
             {
-                sDefaultUrl = "http://www.vendor-av.example/Service.svc";
+                sDefaultUrl = "https://www.vendor-av.example/Service.svc";
             }
             if (!string.IsNullOrEmpty(sServiceUrl))
             {
@@ -623,6 +623,7 @@ namespace Communication
                 }
                 if (sr != null)
                 {
+                    sr.Close();
                     sr = null;
                 }
             }
@@ -687,10 +688,12 @@ namespace Communication
                 }
                 if (responSr != null)
                 {
+                    responSr.Close();
                     responSr = null;
                 }
                 if (SendStream != null)
                 {
+                    SendStream.Close();
                     SendStream = null;
                 }
 
