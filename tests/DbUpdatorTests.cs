@@ -64,12 +64,18 @@ namespace Tests
         [Fact]
         public void FalsePositivesAreDeleted()
         {
-            WriteSignatures(sDb, "signature.db", 0, 3, "aa", "bb");
+            WriteSignatures(sDb, "signature.db", 0, 3, "aa", "bb", "cc");
             WriteSignatures(sDownload, "4.db", 2, 4, "AA");
+            WriteSignatures(sDownload, "5.db", 2, 5, "cc");
 
-            Assert.Equal(4, RunUpdator("3|" + sDownload + "|0|" + sDb));
+            Assert.Equal(5, RunUpdator("3|" + sDownload + "|0|" + sDb));
             Assert.Equal(new[] { "bb" }, Signatures());
-            Assert.False(File.Exists(Path.Combine(sDownload, "4.db")));
+            Assert.Empty(Directory.GetFiles(sDownload));
+
+            WriteSignatures(sDownload, "6.db", 2, 6, "bb");
+            new cDBManager("6.db", sDownload).Query("DROP TABLE tblmalwaresig");
+            Assert.Equal(5, RunUpdator("5|" + sDownload + "|0|" + sDb));
+            Assert.Equal(new[] { "bb" }, Signatures());
         }
 
         [Fact]

@@ -157,17 +157,18 @@ namespace DbUpdator
         /// <summary>
         /// method to update the database based on the merge and delete md5.
         /// </summary>
-        /// <returns>always true.</returns>
+        /// <returns>false when an update failed part-way.</returns>
         static bool UpdateDb()
         {
+            bool bRetVal = false;
             cDBManager oDBManager = null;
             SortedDictionary<string, int> oDBList = null;
             string queryString = string.Empty;
             DataTable oDTable = null;
             try
             {
-                // UpdateDb always returns true; failures are only logged, so the message in Main
-                // does not prove every update was applied.
+                // A failure is logged and makes UpdateDb return false, so Main prints no
+                // completion message.
                 oDBList = new SortedDictionary<string, int>(GetDBList());
 
                 #region Merging Files
@@ -251,7 +252,9 @@ namespace DbUpdator
                                         queryString1 = "CREATE TABLE IF NOT EXISTS tblVersion(" +
                                                                                     "id INTEGER PRIMARY KEY AUTOINCREMENT," +
                                                                                     "versionnumber INTEGER NOT NULL" +
-                                                                                    ");";
+                                                                                    ");" +
+                                                                                    "INSERT INTO tblVersion(versionnumber) SELECT 0 WHERE NOT EXISTS (SELECT 1 FROM tblVersion);";
+                                        oDBManager.Query(queryString1);
 
                                         DataTable oBigDataTable = new DataTable();
                                         queryString1 = "SELECT sig,nameid FROM tblmalwaresig;";
@@ -331,7 +334,7 @@ namespace DbUpdator
                                 SortedDictionary<string, int> oDeleteDbList = new SortedDictionary<string, int>();
                                 foreach (KeyValuePair<string, int> kvpDeleteDbList in oDBList)
                                 {
-                                    if (kvpDeleteDbList.Value == (int)eAction.DeleteMD5s)
+                                    if (kvpDeleteDbList.Value == (int)eAction.DeleteMD5s && File.Exists(kvpDeleteDbList.Key))
                                     {
                                         oDBManager = new cDBManager(Path.GetFileName(kvpDeleteDbList.Key), m_DownloadPath);
                                         queryString = "select versionnumber from tblVersion";
@@ -384,9 +387,8 @@ namespace DbUpdator
 
                                 foreach (KeyValuePair<string, int> kvpDeleteFile in oDeleteDbList)
                                 {
-                                    // FalsePositiveDatabase always returns true, so any newer
-                                    // false-positive file advances the version even if its deletes
-                                    // were only logged as errors.
+                                    // Only a false-positive file whose deletes all ran advances
+                                    // the version.
                                     if (FalsePositiveDatabase(oDBManager, oSiglist1, oNameidlist1, kvpDeleteFile.Key) && kvpDeleteFile.Value > nCurrentDbVersion)
                                     {
                                         nCurrentDbVersion = kvpDeleteFile.Value;
@@ -481,6 +483,7 @@ namespace DbUpdator
 
 
                 #endregion Merging Files
+                bRetVal = true;
             }
             catch (Exception ex)
             {
@@ -493,7 +496,7 @@ namespace DbUpdator
                 queryString = string.Empty;
                 oDTable = null;
             }
-            return true;
+            return bRetVal;
         }
 
 
@@ -502,6 +505,7 @@ namespace DbUpdator
         /// </summary>
         static bool FalsePositiveDatabase(cDBManager o_DBManager, Dictionary<string, int> o_SigList, Dictionary<int, string> o_NameIdList, string sFilePath)
         {
+            bool bRetVal = false;
             try
             {
                 // The update file is opened from its own folder, while o_DBManager points at the
@@ -541,12 +545,13 @@ namespace DbUpdator
                 {
                     o_DBManager.Query(queryString);
                 }
+                bRetVal = true;
             }
             catch (Exception ex)
             {
                 cErrorLog.WriteLog("DbUpdator", "FalsePositiveDatabase", ex.Message);
             }
-            return true;
+            return bRetVal;
         }
 
         /// <summary>
