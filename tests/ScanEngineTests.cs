@@ -172,9 +172,22 @@ namespace Tests
             oThread.Start();
             Assert.True(oPaused.WaitOne(20000));
             Assert.False(oThread.Join(1000));
+            cScanner oOther = new cScanner(sFolder) { MessageClient = StartScanService() };
+            oOther.Scan(cScanner.eScanType.CustomScan, new List<string> { sGood });
+            Assert.Empty(oOther.lsVirusInfo);
             oScanner.IsScanPause(false);
             Assert.True(oThread.Join(20000));
             Assert.Equal(sBad, oScanner.lsVirusInfo.Single().sFilePath);
+
+            cPreScan oPreScan = new cPreScan();
+            oPreScan.IsScanPause(true);
+            oThread = new Thread(() => oPreScan.GetCount(cScanner.eScanType.CustomScan, new List<string> { sBad }));
+            oThread.Start();
+            Assert.False(oThread.Join(1000));
+            new cPreScan();
+            oPreScan.IsScanPause(false);
+            Assert.True(oThread.Join(20000));
+            Assert.Equal(1, oPreScan.TotalFileObjectCount);
         }
     }
 }

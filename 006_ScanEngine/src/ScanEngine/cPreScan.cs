@@ -19,10 +19,9 @@ namespace ScanEngine
         #region Private Memebers
 
         /// <summary>
-        /// Static, so every new instance replaces the event shared by all instances; pausing one
-        /// counter affects a wait started by another.
+        /// One per counter, so a new counter does not take over the event that another one waits on.
         /// </summary>
-        private static ManualResetEvent m_oPauseScanEvent;
+        private ManualResetEvent m_oPauseScanEvent;
         private bool m_ScanAborted;
         private bool m_bScanPaused;
 
@@ -248,6 +247,7 @@ namespace ScanEngine
                 return;
             }
 
+            m_TotalFileObjectCount = 0;
             try
             {
                 List<string> lsTargetFolders = (List<string>)obj;
@@ -468,12 +468,16 @@ namespace ScanEngine
             catch (Exception)
             {
             }
+            finally
+            {
+                oRegKey?.Close();
+            }
 
             return currentCount;
         }
 
         /// <summary>
-        /// Setting true only records the request; the next PauseScan call blocks. Setting false
+        /// Setting true resets the event, so the next PauseScan call blocks. Setting false
         /// releases any waiting thread.
         /// </summary>
         public void IsScanPause(bool bPauseScan)
@@ -484,6 +488,10 @@ namespace ScanEngine
                 if (!bPauseScan)
                 {
                     m_oPauseScanEvent.Set();
+                }
+                else
+                {
+                    m_oPauseScanEvent.Reset();
                 }
             }
             catch (Exception ex)
@@ -515,7 +523,6 @@ namespace ScanEngine
             {
                 if (m_bScanPaused)
                 {
-                    m_oPauseScanEvent.Reset();
                     m_oPauseScanEvent.WaitOne();
                 }
             }
@@ -539,6 +546,8 @@ namespace ScanEngine
 
                 foreach (string sDrives in arrayAllDrives)
                 {
+                    if (!new DriveInfo(sDrives).IsReady)
+                        continue;
                     foreach (string sFolderPath in Directory.GetDirectories(sDrives))
                     {
                         Thread oTestThread = new Thread(ParseFolder);

@@ -101,8 +101,9 @@ namespace ScanEngine
                     {
                         string exeFilePath = string.Empty;
                         // Limited query access is enough for the path calls and is granted for
-                        // more processes than full query access.
-                        IntPtr hProcess = OpenProcess(ProcessAccessFlags.QueryLimitedInformation, false, unknownProcess.Id);
+                        // more processes than full query access. Systems before Vista do not know
+                        // it, so they ask for full query access.
+                        IntPtr hProcess = OpenProcess(Environment.OSVersion.Version.Major > 5 ? ProcessAccessFlags.QueryLimitedInformation : ProcessAccessFlags.QueryInformation, false, unknownProcess.Id);
 
                         #region OS NewGen
 

@@ -241,9 +241,9 @@ namespace ScanEngine
         /// <param name="sFilePath">file path to be checked for exclude.</param>
         private static bool IsExcludeFile(string sFilePath)
         {
-            // A file is excluded if it equals an excluded file path or starts with an excluded
-            // folder path, both compared in lower case. The folder test is a plain prefix, so
-            // "c:\\recovery" also excludes "c:\\recoveryx\\a.exe".
+            // A file is excluded if it equals an excluded file path or lies under an excluded
+            // folder path, both compared in lower case, so "c:\\recovery" does not exclude
+            // "c:\\recoveryx\\a.exe".
             bool bExcludeFile = false;
             try
             {
@@ -267,7 +267,7 @@ namespace ScanEngine
                 {
                     if (m_lsExcludeFolders != null)
                     {
-                        List<string> lsMatchingData = m_lsExcludeFolders.Where(x => sFilePath.StartsWith(x)).ToList(); ;
+                        List<string> lsMatchingData = m_lsExcludeFolders.Where(x => sFilePath.StartsWith(x.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar)).ToList(); ;
                         if (lsMatchingData != null && lsMatchingData.Count > 0)
                         {
                             bExcludeFile = true;

@@ -68,10 +68,10 @@ namespace ScanEngine
         }
 
         /// <summary>
-        /// Pausing works by resetting this event in PauseScan, then waiting on it. It is recreated
+        /// Pausing resets this event in IsScanPause, and PauseScan waits on it. It is recreated
         /// as signalled at the start of every Scan.
         /// </summary>
-        static ManualResetEvent m_oPauseScanEvent;
+        ManualResetEvent m_oPauseScanEvent;
         cPreScan oPreScan = null;
 
         string m_sDbFilePath;
@@ -105,13 +105,18 @@ namespace ScanEngine
         /// <summary>
         /// This event wakes RunScan when a path is queued, or when parsing has finished.
         /// </summary>
-        static ManualResetEvent m_oScanThreadEvent;
+        ManualResetEvent m_oScanThreadEvent;
         /// <summary>
         /// Once this is true, RunScan no longer waits on m_oScanThreadEvent. It keeps draining
         /// lists until it picks up an empty one.
         /// </summary>
         bool m_bParsingCompeleted;
         int m_nFilePathListNo = 0;
+        /// <summary>
+        /// Held while ScanFile reads m_nFilePathListNo and adds to that list, and while RunScan flips
+        /// it and takes the list, so no path goes to a list that RunScan is already draining.
+        /// </summary>
+        readonly object m_oFilePathListLock = new object();
         #endregion
 
         PipeClient m_MessageClient;
@@ -188,8 +193,7 @@ namespace ScanEngine
         #region << Public Methods >>
         /// <summary>
         /// When resuming, the pause event is set so every thread blocked in PauseScan continues.
-        /// When pausing, the flag alone is enough, because each thread resets and waits at its next
-        /// PauseScan call.
+        /// When pausing, the event is reset, so each thread waits at its next PauseScan call.
         /// </summary>
         public void IsScanPause(bool bPauseScan)
         {
@@ -204,6 +208,10 @@ namespace ScanEngine
             if (!bPauseScan)
             {
                 oPauseScanEvent.Set();
+            }
+            else
+            {
+                oPauseScanEvent.Reset();
             }
         }
         /// <summary>
@@ -236,7 +244,6 @@ namespace ScanEngine
             {
                 if (m_bPauseScan)
                 {
-                    m_oPauseScanEvent.Reset();
                     m_oPauseScanEvent.WaitOne();
                 }
             }
@@ -301,10 +308,10 @@ namespace ScanEngine
                 }
 
 
-                // Order matters here. The event wakes RunScan if it is waiting, the flag stops it
-                // from waiting again, and Join then blocks until every queued path has been sent.
-                m_oScanThreadEvent.Set();
+                // Order matters here. The flag stops RunScan from waiting again, the event wakes it
+                // if it is waiting, and Join then blocks until every queued path has been sent.
                 m_bParsingCompeleted = true;
+                m_oScanThreadEvent.Set();
                 m_oScanThread.Join();
 
                 // Suspicious files are written only after Join, because RunScan adds to this list
@@ -595,6 +602,10 @@ namespace ScanEngine
             {
 
             }
+            finally
+            {
+                oRegKey?.Close();
+            }
         }
         /// <summary>
         /// Full scan: memory, startup entries, the registry, then every logical drive from its
@@ -804,20 +815,23 @@ namespace ScanEngine
                 if (!IsFileIgnore(sFilePath))
                 {
                     //Virus Scan
-                    if (m_nFilePathListNo == 0)
+                    lock (m_oFilePathListLock)
                     {
-                        lock (lsFilePath0)
+                        if (m_nFilePathListNo == 0)
                         {
-                            lsFilePath0.Add(sFilePath);
-                            m_oScanThreadEvent.Set();
+                            lock (lsFilePath0)
+                            {
+                                lsFilePath0.Add(sFilePath);
+                                m_oScanThreadEvent.Set();
+                            }
                         }
-                    }
-                    else
-                    {
-                        lock (lsFilePath1)
+                        else
                         {
-                            lsFilePath1.Add(sFilePath);
-                            m_oScanThreadEvent.Set();
+                            lock (lsFilePath1)
+                            {
+                                lsFilePath1.Add(sFilePath);
+                                m_oScanThreadEvent.Set();
+                            }
                         }
                     }
                     return;
@@ -1028,11 +1042,13 @@ namespace ScanEngine
                         return;
 
                     // While parsing continues, it waits for ScanFile to signal. Reset comes before
-                    // WaitOne, so a Set that arrives later still wakes it.
+                    // the flag is read again and before WaitOne, so a Set that arrives later, or
+                    // the end of parsing, still wakes it.
                     if (!m_bParsingCompeleted)
                     {
                         m_oScanThreadEvent.Reset();
-                        m_oScanThreadEvent.WaitOne();
+                        if (!m_bParsingCompeleted)
+                            m_oScanThreadEvent.WaitOne();
                     }
 
 
@@ -1042,30 +1058,33 @@ namespace ScanEngine
                     // The index is flipped before the list is taken, so ScanFile starts filling
                     // the other list while this one is drained. An empty list means there is
                     // nothing left, and the loop ends.
-                    if (m_nFilePathListNo == 0)
+                    lock (m_oFilePathListLock)
                     {
-                        Interlocked.Increment(ref m_nFilePathListNo);
-                        lock (lsFilePath0)
+                        if (m_nFilePathListNo == 0)
                         {
-                            if (lsFilePath0.Count > 0)
+                            Interlocked.Increment(ref m_nFilePathListNo);
+                            lock (lsFilePath0)
                             {
-                                lsFilePath = lsFilePath0;
+                                if (lsFilePath0.Count > 0)
+                                {
+                                    lsFilePath = lsFilePath0;
+                                }
+                                else
+                                    break;
                             }
-                            else
-                                break;
                         }
-                    }
-                    else
-                    {
-                        Interlocked.Decrement(ref m_nFilePathListNo);
-                        lock (lsFilePath1)
+                        else
                         {
-                            if (lsFilePath1.Count > 0)
+                            Interlocked.Decrement(ref m_nFilePathListNo);
+                            lock (lsFilePath1)
                             {
-                                lsFilePath = lsFilePath1;
+                                if (lsFilePath1.Count > 0)
+                                {
+                                    lsFilePath = lsFilePath1;
+                                }
+                                else
+                                    break;
                             }
-                            else
-                                break;
                         }
                     }
 
@@ -1080,14 +1099,13 @@ namespace ScanEngine
                             // code above 0 means infected, -2 means suspicious, and 0 means clean.
                             // Any other code is logged as a scan error for that path.
                             nScanResult = 0;
+                            sVirusName = string.Empty;
                             string sContent = "2" + "|" + sFilePath;
                             string sResult = m_MessageClient.SendMessage(sContent);  //communicate with file engine
 
                             if (!String.IsNullOrEmpty(sResult))
                             {
                                 string[] sFilePath1 = sResult.Split(new string[] { "|" }, StringSplitOptions.None);
-                                // If the reply is empty, nScanResult keeps the value from the
-                                // previous file.
                                 if (sFilePath1.Length > 0)
                                     nScanResult = Convert.ToInt32(sFilePath1[0]);
                                 if (nScanResult > 0)

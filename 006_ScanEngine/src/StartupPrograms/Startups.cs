@@ -169,6 +169,10 @@ namespace StartupPrograms
             {
 
             }
+            finally
+            {
+                GlobalReg?.Close();
+            }
         }
 
         private void getStartUpFolder()
@@ -188,6 +192,7 @@ namespace StartupPrograms
                 // Falls back to C:\ when the value is missing, so that root's files would be
                 // listed.
                 GlobalDir = new DirectoryInfo(GlobalReg.GetValue("Common Startup", "C:\\").ToString());
+                GlobalReg.Close();
                 fillUp();
                 GlobalDir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Startup));
                 fillUp();
@@ -293,6 +298,10 @@ namespace StartupPrograms
             }
             catch (Exception)
             {
+            }
+            finally
+            {
+                GlobalReg?.Close();
             }
         }
     }
