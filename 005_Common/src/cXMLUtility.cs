@@ -10,8 +10,7 @@ namespace Common
     {
         /// <summary>
         /// One serializer is cached per Type and reused by both methods, so the type's serializer
-        /// is built only on first use. The dictionary has no lock, so concurrent first calls can
-        /// race on Add.
+        /// is built only on first use. The dictionary is locked while it is read or filled.
         /// </summary>
         static Dictionary<object, object> serializers = new Dictionary<object, object>();
 
@@ -46,14 +45,17 @@ namespace Common
 
                 System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(strWriter,settings);
 
-                if (serializers.ContainsKey(obj.GetType()))
+                lock (serializers)
                 {
-                    xmlSerializer = (XmlSerializer) serializers[obj.GetType()];
-                }
-                else
-                {
-                    xmlSerializer = new XmlSerializer(obj.GetType());
-                    serializers.Add(obj.GetType(), xmlSerializer);
+                    if (serializers.ContainsKey(obj.GetType()))
+                    {
+                        xmlSerializer = (XmlSerializer) serializers[obj.GetType()];
+                    }
+                    else
+                    {
+                        xmlSerializer = new XmlSerializer(obj.GetType());
+                        serializers.Add(obj.GetType(), xmlSerializer);
+                    }
                 }
 
                 xmlSerializer.Serialize(xmlWriter, obj, xmlSerializerNamespace);
@@ -100,14 +102,17 @@ namespace Common
                 // The text is encoded as UTF-8 bytes, so the reader parses it as UTF-8.
                 memStream = new MemoryStream(Encoding.UTF8.GetBytes(strXML));
                 
-                if (serializers.ContainsKey(objType))
+                lock (serializers)
                 {
-                    objSerializer = (XmlSerializer)serializers[objType];
-                }
-                else
-                {
-                    objSerializer = new XmlSerializer(objType);
-                    serializers.Add(objType, objSerializer);
+                    if (serializers.ContainsKey(objType))
+                    {
+                        objSerializer = (XmlSerializer)serializers[objType];
+                    }
+                    else
+                    {
+                        objSerializer = new XmlSerializer(objType);
+                        serializers.Add(objType, objSerializer);
+                    }
                 }
 
                objReturn = objSerializer.Deserialize(memStream);
