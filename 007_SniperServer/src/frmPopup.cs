@@ -80,8 +80,8 @@ namespace SniperServer
             {
                 // Pins the popup to the bottom-right corner of the primary screen's working area,
                 // e.g. a 1920x1040 area and a 333x185 form give (1587, 855).
-                this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - this.Width,
-                    Screen.PrimaryScreen.WorkingArea.Height - this.Height);
+                this.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - this.Width,
+                    Screen.PrimaryScreen.WorkingArea.Bottom - this.Height);
 
                 // IsDevice is read only here, so it must be set before the form is shown to switch
                 // to the device look.
