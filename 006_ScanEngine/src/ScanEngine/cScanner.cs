@@ -819,19 +819,13 @@ namespace ScanEngine
                     {
                         if (m_nFilePathListNo == 0)
                         {
-                            lock (lsFilePath0)
-                            {
-                                lsFilePath0.Add(sFilePath);
-                                m_oScanThreadEvent.Set();
-                            }
+                            lsFilePath0.Add(sFilePath);
+                            m_oScanThreadEvent.Set();
                         }
                         else
                         {
-                            lock (lsFilePath1)
-                            {
-                                lsFilePath1.Add(sFilePath);
-                                m_oScanThreadEvent.Set();
-                            }
+                            lsFilePath1.Add(sFilePath);
+                            m_oScanThreadEvent.Set();
                         }
                     }
                     return;
@@ -1063,28 +1057,22 @@ namespace ScanEngine
                         if (m_nFilePathListNo == 0)
                         {
                             Interlocked.Increment(ref m_nFilePathListNo);
-                            lock (lsFilePath0)
+                            if (lsFilePath0.Count > 0)
                             {
-                                if (lsFilePath0.Count > 0)
-                                {
-                                    lsFilePath = lsFilePath0;
-                                }
-                                else
-                                    break;
+                                lsFilePath = lsFilePath0;
                             }
+                            else
+                                break;
                         }
                         else
                         {
                             Interlocked.Decrement(ref m_nFilePathListNo);
-                            lock (lsFilePath1)
+                            if (lsFilePath1.Count > 0)
                             {
-                                if (lsFilePath1.Count > 0)
-                                {
-                                    lsFilePath = lsFilePath1;
-                                }
-                                else
-                                    break;
+                                lsFilePath = lsFilePath1;
                             }
+                            else
+                                break;
                         }
                     }
 
