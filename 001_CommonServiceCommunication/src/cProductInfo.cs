@@ -10,7 +10,7 @@ namespace CommonServiceCommunication
         /// The field starts at -2, so a reply without an Error element keeps -2 rather than 0.
         /// Anything comparing Error must allow for that value.
         /// </summary>
-        private int m_bError = -2;
+        private int m_nError = -2;
         private int m_nLicenseDays = 0;
         /// <summary>
         /// DBDate and TodayDate travel as plain numbers. The XML carries no date format, only a
@@ -35,8 +35,8 @@ namespace CommonServiceCommunication
         [XmlElement(ElementName = "Error")]
         public int Error
         {
-            get { return m_bError; }
-            set { m_bError = value; }
+            get { return m_nError; }
+            set { m_nError = value; }
         }
 
         [XmlElement(ElementName = "LicenseDays")]
