@@ -119,7 +119,7 @@ namespace Communication
             return sApplicationVersion;
         }
 
-        public Int64 GetRemainningDays(string sProductkey, ref int bError)
+        public Int64 GetRemainningDays(string sProductkey, ref int nError)
         {
             Int64 nReminningDays = 0;
             cHardwareInfo cHardwareInfoObj = null;
@@ -150,7 +150,7 @@ namespace Communication
 
                 cXMLUtilityObj = new cXMLUtility();
                 cProductInfoObj = (cProductInfo)cXMLUtilityObj.ParseObjectFromXMLString(sResult, typeof(cProductInfo));
-                bError = cProductInfoObj.Error;
+                nError = cProductInfoObj.Error;
 
                 Int64 nRemaningTicks = cProductInfoObj.TodayDate - cProductInfoObj.DBDate;
                 TimeSpan RemaningSpan = TimeSpan.FromTicks(nRemaningTicks);
@@ -633,7 +633,6 @@ namespace Communication
         private string PostRequest(string sURL)
         {
             string sResponseText = string.Empty;
-            string url = string.Empty;
             WebResponse myResp = null;
             StreamReader responSr = null;
             WebRequest wrPOSTURL = null;
@@ -642,13 +641,9 @@ namespace Communication
 
             try
             {
-                url = sURL;
+                byte[] lbPostBuffer = System.Text.Encoding.ASCII.GetBytes(sURL);
 
-               
-
-                byte[] lbPostBuffer = System.Text.Encoding.ASCII.GetBytes(url);
-
-                wrPOSTURL = WebRequest.Create(url);
+                wrPOSTURL = WebRequest.Create(sURL);
 
                 
 

@@ -1,4 +1,4 @@
 namespace Communication
 {
-    public delegate void delProgress(object sender, Communication.cUpdateProgress oUpdateProgress);
+    public delegate void delProgress(object sender, cUpdateProgress oUpdateProgress);
 }
