@@ -111,47 +111,47 @@ namespace DBManager
         }
         public void GetUrlCategory(long ID)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCity = null;
             try
             {
-                dtUrlCategory = oDBManager.Select("SELECT * FROM tblCity Where ID= " + ID);
-                if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
+                dtCity = oDBManager.Select("SELECT * FROM tblCity Where ID= " + ID);
+                if (dtCity != null && dtCity.Rows.Count > 0)
                 {
-                    if (dtUrlCategory.Rows[0]["ID"] != null)
+                    if (dtCity.Rows[0]["ID"] != null)
                     {
-                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
+                        m_ID = (long)dtCity.Rows[0]["ID"];
                     }
-                    if (dtUrlCategory.Rows[0]["CityName"] != null && dtUrlCategory.Rows[0]["CityName"].GetType() != typeof(System.DBNull))
+                    if (dtCity.Rows[0]["CityName"] != null && dtCity.Rows[0]["CityName"].GetType() != typeof(System.DBNull))
                     {
-                        m_CityName = dtUrlCategory.Rows[0]["CityName"].ToString();
+                        m_CityName = dtCity.Rows[0]["CityName"].ToString();
                     }
-                    if (dtUrlCategory.Rows[0]["DistrictID"] != null && dtUrlCategory.Rows[0]["DistrictID"].GetType() != typeof(System.DBNull))
+                    if (dtCity.Rows[0]["DistrictID"] != null && dtCity.Rows[0]["DistrictID"].GetType() != typeof(System.DBNull))
                     {
-                        m_DistrictID = (long)dtUrlCategory.Rows[0]["DistrictID"];
+                        m_DistrictID = (long)dtCity.Rows[0]["DistrictID"];
                     }
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cCity", "GetUrlCategory", ex.Message); }
             finally
             {
-                if (dtUrlCategory != null) { dtUrlCategory.Clear(); dtUrlCategory = null; }
+                if (dtCity != null) { dtCity.Clear(); dtCity = null; }
             }
         }
         public DataTable GetList(long DistrictID=0)
         {
-            DataTable dtUrlCategories = null;
+            DataTable dtCities = null;
             try
             {
 
                 string sSQL = "SELECT * FROM tblCity Where DistrictID in (0," + DistrictID + ") Order By CityName asc";
-                dtUrlCategories = oDBManager.Select(sSQL);
+                dtCities = oDBManager.Select(sSQL);
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cCity", "GetList", ex.Message); }
-            return dtUrlCategories;
+            return dtCities;
         }
         public int GetCounts(long DistrictID = 0)
         {
-            DataTable dtUpgrades = null;
+            DataTable dtCities = null;
             int nResult = 0;
             string sSQL = string.Empty;
             try
@@ -164,16 +164,16 @@ namespace DBManager
                 {
                     sSQL = "SELECT * FROM tblCity Where DistrictID= " + DistrictID;
                 }
-                dtUpgrades = oDBManager.Select(sSQL);
-                if (dtUpgrades != null)
+                dtCities = oDBManager.Select(sSQL);
+                if (dtCities != null)
                 {
-                    nResult = dtUpgrades.Rows.Count;
+                    nResult = dtCities.Rows.Count;
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cCity", "GetCounts", ex.Message); }
             finally
             {
-                if (dtUpgrades != null) { dtUpgrades = null; }
+                if (dtCities != null) { dtCities = null; }
             }
             return nResult;
         }

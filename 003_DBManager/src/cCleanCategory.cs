@@ -221,24 +221,24 @@ namespace DBManager
         /// </summary>
         public void GetUrlCategoryName(long ID)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanCategory = null;
             try
             {
-                dtUrlCategory = oDBManager.Select("SELECT * FROM tblCleanCategory Where ID= " + ID);
+                dtCleanCategory = oDBManager.Select("SELECT * FROM tblCleanCategory Where ID= " + ID);
 
-                if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
+                if (dtCleanCategory != null && dtCleanCategory.Rows.Count > 0)
                 {
-                    if (dtUrlCategory.Rows[0]["ID"] != null)
-                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
+                    if (dtCleanCategory.Rows[0]["ID"] != null)
+                        m_ID = (long)dtCleanCategory.Rows[0]["ID"];
 
-                    if (dtUrlCategory.Rows[0]["CategoryName"] != null && dtUrlCategory.Rows[0]["CategoryName"].GetType() != typeof(System.DBNull))
-                        m_CategoryName = dtUrlCategory.Rows[0]["CategoryName"].ToString();
+                    if (dtCleanCategory.Rows[0]["CategoryName"] != null && dtCleanCategory.Rows[0]["CategoryName"].GetType() != typeof(System.DBNull))
+                        m_CategoryName = dtCleanCategory.Rows[0]["CategoryName"].ToString();
 
-                    if (dtUrlCategory.Rows[0]["CleanStatus"] != null && dtUrlCategory.Rows[0]["CleanStatus"].GetType() != typeof(System.DBNull))
-                        m_CleanStatus = Convert.ToBoolean(dtUrlCategory.Rows[0]["CleanStatus"]);
+                    if (dtCleanCategory.Rows[0]["CleanStatus"] != null && dtCleanCategory.Rows[0]["CleanStatus"].GetType() != typeof(System.DBNull))
+                        m_CleanStatus = Convert.ToBoolean(dtCleanCategory.Rows[0]["CleanStatus"]);
 
-                    if (dtUrlCategory.Rows[0]["LastScan"] != null && dtUrlCategory.Rows[0]["LastScan"].GetType() != typeof(System.DBNull))
-                        m_lastScan = (long)dtUrlCategory.Rows[0]["LastScan"];
+                    if (dtCleanCategory.Rows[0]["LastScan"] != null && dtCleanCategory.Rows[0]["LastScan"].GetType() != typeof(System.DBNull))
+                        m_lastScan = (long)dtCleanCategory.Rows[0]["LastScan"];
                 }
             }
             catch (Exception ex)
@@ -247,10 +247,10 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtCleanCategory != null)
                 {
-                    dtUrlCategory.Clear();
-                    dtUrlCategory = null;
+                    dtCleanCategory.Clear();
+                    dtCleanCategory = null;
                 }
             }
         }
@@ -259,17 +259,17 @@ namespace DBManager
         /// </summary>
         public DataTable GetList()
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanCategory = null;
             try
             {
                 string query = "SELECT ID,CategoryName,CleanStatus,LastScan FROM tblCleanCategory Order By ID asc";
-                dtUrlCategory = oDBManager.Select(query);
+                dtCleanCategory = oDBManager.Select(query);
             }
             catch (Exception ex)
             {
                 cErrorLog.WriteLog("cCleanCategory", "GetList", ex.Message);
             }
-            return dtUrlCategory;
+            return dtCleanCategory;
         }
         /// <summary>
         /// Counts every category row. Errors are logged and give 0, which makes InsertDefaultValues
@@ -277,16 +277,16 @@ namespace DBManager
         /// </summary>
         public int GetCountCategoryName()
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanCategory = null;
             int RecCount = 0;
             try
             {
                 string query = "SELECT * FROM tblCleanCategory";
-                dtUrlCategory = oDBManager.Select(query);
+                dtCleanCategory = oDBManager.Select(query);
 
-                if (dtUrlCategory != null)
+                if (dtCleanCategory != null)
                 {
-                    RecCount = dtUrlCategory.Rows.Count;
+                    RecCount = dtCleanCategory.Rows.Count;
                 }
             }
             catch (Exception ex)
@@ -295,9 +295,9 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtCleanCategory != null)
                 {
-                    dtUrlCategory = null;
+                    dtCleanCategory = null;
                 }
             }
             return RecCount;

@@ -273,24 +273,24 @@ namespace DBManager
         /// </summary>
         public void GetUrlCategory(long ID)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanTitles = null;
             try
             {
-                dtUrlCategory = oDBManager.Select("SELECT * FROM tblCleanTitles Where ID= " + ID);
+                dtCleanTitles = oDBManager.Select("SELECT * FROM tblCleanTitles Where ID= " + ID);
 
-                if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
+                if (dtCleanTitles != null && dtCleanTitles.Rows.Count > 0)
                 {
-                    if (dtUrlCategory.Rows[0]["ID"] != null)
-                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
+                    if (dtCleanTitles.Rows[0]["ID"] != null)
+                        m_ID = (long)dtCleanTitles.Rows[0]["ID"];
 
-                    if (dtUrlCategory.Rows[0]["CleanTitle"] != null && dtUrlCategory.Rows[0]["CleanTitle"].GetType() != typeof(System.DBNull))
-                        m_CleanTitle = dtUrlCategory.Rows[0]["CleanTitle"].ToString();
+                    if (dtCleanTitles.Rows[0]["CleanTitle"] != null && dtCleanTitles.Rows[0]["CleanTitle"].GetType() != typeof(System.DBNull))
+                        m_CleanTitle = dtCleanTitles.Rows[0]["CleanTitle"].ToString();
 
-                    if (dtUrlCategory.Rows[0]["CleanAppID"] != null && dtUrlCategory.Rows[0]["CleanAppID"].GetType() != typeof(System.DBNull))
-                        m_CleanAppID = Convert.ToInt32(dtUrlCategory.Rows[0]["CleanAppID"]);
+                    if (dtCleanTitles.Rows[0]["CleanAppID"] != null && dtCleanTitles.Rows[0]["CleanAppID"].GetType() != typeof(System.DBNull))
+                        m_CleanAppID = Convert.ToInt32(dtCleanTitles.Rows[0]["CleanAppID"]);
 
-                    if (dtUrlCategory.Rows[0]["CheckedStatus"] != null && dtUrlCategory.Rows[0]["CheckedStatus"].GetType() != typeof(System.DBNull))
-                        m_CheckedStatus = Convert.ToInt32(dtUrlCategory.Rows[0]["CheckedStatus"]);
+                    if (dtCleanTitles.Rows[0]["CheckedStatus"] != null && dtCleanTitles.Rows[0]["CheckedStatus"].GetType() != typeof(System.DBNull))
+                        m_CheckedStatus = Convert.ToInt32(dtCleanTitles.Rows[0]["CheckedStatus"]);
                 }
             }
             catch (Exception ex)
@@ -301,10 +301,10 @@ namespace DBManager
             {
                 // The table is only cleared and released here; the fields already hold copies of
                 // the values.
-                if (dtUrlCategory != null)
+                if (dtCleanTitles != null)
                 {
-                    dtUrlCategory.Clear();
-                    dtUrlCategory = null;
+                    dtCleanTitles.Clear();
+                    dtCleanTitles = null;
                 }
             }
         }
@@ -315,7 +315,7 @@ namespace DBManager
         public DataTable GetList(long CleanAppID = 0)
         {
             string query = string.Empty;
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanTitles = null;
             try
             {
                 if (CleanAppID == 0)
@@ -327,14 +327,14 @@ namespace DBManager
                     query = "SELECT * FROM tblCleanTitles Where CleanAppID in (" + CleanAppID + ") Order By ID asc";
                 }
 
-                dtUrlCategory = oDBManager.Select(query);
+                dtCleanTitles = oDBManager.Select(query);
             }
             catch (Exception ex)
             {
                 cErrorLog.WriteLog("cCleanTitles", "GetList", ex.Message);
             }
             // Returns null when the query throws, so callers must check for null.
-            return dtUrlCategory;
+            return dtCleanTitles;
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace DBManager
         /// </summary>
         public int GetRecordCounts(long CleanAppID = 0)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtCleanTitles = null;
             int RecCount = 0;
             string query = string.Empty; ;
             try
@@ -356,11 +356,11 @@ namespace DBManager
                 {
                     query = "SELECT * FROM tblCleanTitles Where CleanAppID= " + CleanAppID;
                 }
-                dtUrlCategory = oDBManager.Select(query);
+                dtCleanTitles = oDBManager.Select(query);
 
-                if (dtUrlCategory != null)
+                if (dtCleanTitles != null)
                 {
-                    RecCount = dtUrlCategory.Rows.Count;
+                    RecCount = dtCleanTitles.Rows.Count;
                 }
             }
             catch (Exception ex)
@@ -369,9 +369,9 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtCleanTitles != null)
                 {
-                    dtUrlCategory = null;
+                    dtCleanTitles = null;
                 }
             }
             return RecCount;

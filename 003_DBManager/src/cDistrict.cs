@@ -187,21 +187,21 @@ namespace DBManager
         /// </summary>
         public void GetUrlCategory(long ID)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtDistrict = null;
             try
             {
-                dtUrlCategory = oDBManager.Select("SELECT * FROM tblDistrict Where ID= " + ID);
+                dtDistrict = oDBManager.Select("SELECT * FROM tblDistrict Where ID= " + ID);
 
-                if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
+                if (dtDistrict != null && dtDistrict.Rows.Count > 0)
                 {
-                    if (dtUrlCategory.Rows[0]["ID"] != null)
-                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
+                    if (dtDistrict.Rows[0]["ID"] != null)
+                        m_ID = (long)dtDistrict.Rows[0]["ID"];
 
-                    if (dtUrlCategory.Rows[0]["DistrictName"] != null && dtUrlCategory.Rows[0]["DistrictName"].GetType() != typeof(System.DBNull))
-                        m_DistrictName = dtUrlCategory.Rows[0]["DistrictName"].ToString();
+                    if (dtDistrict.Rows[0]["DistrictName"] != null && dtDistrict.Rows[0]["DistrictName"].GetType() != typeof(System.DBNull))
+                        m_DistrictName = dtDistrict.Rows[0]["DistrictName"].ToString();
 
-                    if (dtUrlCategory.Rows[0]["StateID"] != null && dtUrlCategory.Rows[0]["StateID"].GetType() != typeof(System.DBNull))
-                        m_StateID = (long)dtUrlCategory.Rows[0]["StateID"];
+                    if (dtDistrict.Rows[0]["StateID"] != null && dtDistrict.Rows[0]["StateID"].GetType() != typeof(System.DBNull))
+                        m_StateID = (long)dtDistrict.Rows[0]["StateID"];
                 }
             }
             catch (Exception ex)
@@ -210,10 +210,10 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtDistrict != null)
                 {
-                    dtUrlCategory.Clear();
-                    dtUrlCategory = null;
+                    dtDistrict.Clear();
+                    dtDistrict = null;
                 }
             }
         }
@@ -223,18 +223,18 @@ namespace DBManager
         /// </summary>
         public DataTable GetList(long StateID = 0)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtDistrict = null;
             try
             {
                 // For StateID 5 this becomes "Where StateID in (0,5)".
                 string query = "SELECT * FROM tblDistrict Where StateID in (0," + StateID + ") Order By DistrictName asc";
-                dtUrlCategory = oDBManager.Select(query);
+                dtDistrict = oDBManager.Select(query);
             }
             catch (Exception ex)
             {
                 cErrorLog.WriteLog("cDistrict", "GetList", ex.Message);
             }
-            return dtUrlCategory;
+            return dtDistrict;
         }
         /// <summary>
         /// Despite the name, this counts districts. StateID 0 counts all rows. Errors are logged
@@ -242,7 +242,7 @@ namespace DBManager
         /// </summary>
         public int GetCountries(long StateID = 0)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtDistrict = null;
             int RecCount = 0;
             string query = string.Empty; ;
             try
@@ -255,11 +255,11 @@ namespace DBManager
                 {
                     query = "SELECT * FROM tblDistrict Where StateID= " + StateID;
                 }
-                dtUrlCategory = oDBManager.Select(query);
+                dtDistrict = oDBManager.Select(query);
 
-                if (dtUrlCategory != null)
+                if (dtDistrict != null)
                 {
-                    RecCount = dtUrlCategory.Rows.Count;
+                    RecCount = dtDistrict.Rows.Count;
                 }
             }
             catch (Exception ex)
@@ -268,9 +268,9 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtDistrict != null)
                 {
-                    dtUrlCategory = null;
+                    dtDistrict = null;
                 }
             }
             return RecCount;
@@ -282,7 +282,7 @@ namespace DBManager
         /// </summary>
         private long IsExist(long StateID = 0, string sDistrictName = "")
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtDistrict = null;
             long Cnt = 0;
             string query = string.Empty; ;
             try
@@ -296,12 +296,12 @@ namespace DBManager
                 if (!string.IsNullOrEmpty(sDistrictName))
                     query = query + " And DistrictName='" + EscapeSql(sDistrictName) + "'";
 
-                dtUrlCategory = oDBManager.Select(query);
+                dtDistrict = oDBManager.Select(query);
 
-                if (dtUrlCategory != null)
+                if (dtDistrict != null)
                 {
-                    if (dtUrlCategory.Rows.Count > 0)
-                        Cnt = (long)dtUrlCategory.Rows[0]["ID"];
+                    if (dtDistrict.Rows.Count > 0)
+                        Cnt = (long)dtDistrict.Rows[0]["ID"];
                 }
             }
             catch (Exception ex)
@@ -310,9 +310,9 @@ namespace DBManager
             }
             finally
             {
-                if (dtUrlCategory != null)
+                if (dtDistrict != null)
                 {
-                    dtUrlCategory = null;
+                    dtDistrict = null;
                 }
                 query = string.Empty;
             }

@@ -177,27 +177,27 @@ namespace DBManager
 
         public DataTable GetQuarantinedItems()
         {
-            DataTable dtBlockedURLs = null;
+            DataTable dtQuarantinedItems = null;
             try
             {
-                dtBlockedURLs = oDBManager.Select("SELECT * FROM tblSA_QuarantineResult Where isDeleteSetting = 0");
-                if (dtBlockedURLs != null && dtBlockedURLs.Rows.Count > 0)
+                dtQuarantinedItems = oDBManager.Select("SELECT * FROM tblSA_QuarantineResult Where isDeleteSetting = 0");
+                if (dtQuarantinedItems != null && dtQuarantinedItems.Rows.Count > 0)
                 {
-                    return dtBlockedURLs;
+                    return dtQuarantinedItems;
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cSA_QuarantineResult", "GetQuarantinedItems", ex.Message); }
-            return dtBlockedURLs;
+            return dtQuarantinedItems;
         }
 
         public DataTable GetQuarantinedItems(DateTime dCurrDate, long nDueration)
         {
-            DataTable dtBlockedURLs = null, dt = null;
+            DataTable dtQuarantinedItems = null, dt = null;
             try
             {
-                dtBlockedURLs = oDBManager.Select("SELECT * FROM tblSA_QuarantineResult WHERE isDeleteSetting = 0");
-                dt = dtBlockedURLs.Clone();
-                foreach (DataRow dr in dtBlockedURLs.Rows)
+                dtQuarantinedItems = oDBManager.Select("SELECT * FROM tblSA_QuarantineResult WHERE isDeleteSetting = 0");
+                dt = dtQuarantinedItems.Clone();
+                foreach (DataRow dr in dtQuarantinedItems.Rows)
                 {
                     TimeSpan ts = dCurrDate - Convert.ToDateTime(dr["dateAdded"]);
                     if (ts.Days >= nDueration)
@@ -213,29 +213,29 @@ namespace DBManager
             catch (Exception ex) { Common.cErrorLog.WriteLog("cSA_QuarantineResult", "GetQuarantinedItems", ex.Message); }
             finally
             {
-                if (dtBlockedURLs != null) { dtBlockedURLs.Clear(); dtBlockedURLs = null; }
+                if (dtQuarantinedItems != null) { dtQuarantinedItems.Clear(); dtQuarantinedItems = null; }
             }
             return dt;
         }
 
         public int GetCounts()
         {
-            DataTable dtUpgrades = null;
+            DataTable dtQuarantinedItems = null;
             int nResult = 0;
             string sSQL = string.Empty;
             try
             {
                 sSQL = "SELECT * FROM tblSA_QuarantineResult WHERE isDeleteSetting = 0";
-                dtUpgrades = oDBManager.Select(sSQL);
-                if (dtUpgrades != null)
+                dtQuarantinedItems = oDBManager.Select(sSQL);
+                if (dtQuarantinedItems != null)
                 {
-                    nResult = dtUpgrades.Rows.Count;
+                    nResult = dtQuarantinedItems.Rows.Count;
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cSA_QuarantineResult", "GetCounts", ex.Message); }
             finally
             {
-                if (dtUpgrades != null) { dtUpgrades = null; }
+                if (dtQuarantinedItems != null) { dtQuarantinedItems = null; }
             }
             return nResult;
         }

@@ -173,47 +173,47 @@ namespace DBManager
         }
         public void GetUrlCategory(long ID)
         {
-            DataTable dtUrlCategory = null;
+            DataTable dtState = null;
             try
             {
-                dtUrlCategory = oDBManager.Select("SELECT * FROM tblState Where ID= " + ID);
-                if (dtUrlCategory != null && dtUrlCategory.Rows.Count > 0)
+                dtState = oDBManager.Select("SELECT * FROM tblState Where ID= " + ID);
+                if (dtState != null && dtState.Rows.Count > 0)
                 {
-                    if (dtUrlCategory.Rows[0]["ID"] != null)
+                    if (dtState.Rows[0]["ID"] != null)
                     {
-                        m_ID = (long)dtUrlCategory.Rows[0]["ID"];
+                        m_ID = (long)dtState.Rows[0]["ID"];
                     }
-                    if (dtUrlCategory.Rows[0]["StateName"] != null && dtUrlCategory.Rows[0]["StateName"].GetType() != typeof(System.DBNull))
+                    if (dtState.Rows[0]["StateName"] != null && dtState.Rows[0]["StateName"].GetType() != typeof(System.DBNull))
                     {
-                        m_StateName = dtUrlCategory.Rows[0]["StateName"].ToString();
+                        m_StateName = dtState.Rows[0]["StateName"].ToString();
                     }
-                    if (dtUrlCategory.Rows[0]["CountryID"] != null && dtUrlCategory.Rows[0]["CountryID"].GetType() != typeof(System.DBNull))
+                    if (dtState.Rows[0]["CountryID"] != null && dtState.Rows[0]["CountryID"].GetType() != typeof(System.DBNull))
                     {
-                        m_CountryID = (long)dtUrlCategory.Rows[0]["CountryID"];
+                        m_CountryID = (long)dtState.Rows[0]["CountryID"];
                     }
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cState", "GetUrlCategory", ex.Message); }
             finally
             {
-                if (dtUrlCategory != null) { dtUrlCategory.Clear(); dtUrlCategory = null; }
+                if (dtState != null) { dtState.Clear(); dtState = null; }
             }
         }
         public DataTable GetList(long CountryID = 0)
         {
-            DataTable dtUrlCategories = null;
+            DataTable dtStates = null;
             try
             {
 
                 string sSQL = "SELECT * FROM tblState Where CountryID in (0," + CountryID + ") Order By StateName asc";
-                dtUrlCategories = oDBManager.Select(sSQL);
+                dtStates = oDBManager.Select(sSQL);
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cState", "GetList", ex.Message); }
-            return dtUrlCategories;
+            return dtStates;
         }
         public int GetCountries(long CountryID=0)
         {
-            DataTable dtUpgrades = null;
+            DataTable dtStates = null;
             int nResult = 0;
             string sSQL = string.Empty;
             try
@@ -226,16 +226,16 @@ namespace DBManager
                 {
                     sSQL = "SELECT * FROM tblState Where CountryID= " + CountryID;
                 }
-                dtUpgrades = oDBManager.Select(sSQL);
-                if (dtUpgrades != null)
+                dtStates = oDBManager.Select(sSQL);
+                if (dtStates != null)
                 {
-                    nResult = dtUpgrades.Rows.Count;
+                    nResult = dtStates.Rows.Count;
                 }
             }
             catch (Exception ex) { Common.cErrorLog.WriteLog("cState", "GetCountries", ex.Message); }
             finally
             {
-                if (dtUpgrades != null) { dtUpgrades = null; }
+                if (dtStates != null) { dtStates = null; }
             }
             return nResult;
         }

@@ -17,7 +17,7 @@ namespace Sniper
 
        
 
-        private DBManager.cDBManager ocDBManager;
+        private DBManager.cDBManager oDBManager;
 
         #endregion
 
@@ -87,8 +87,8 @@ namespace Sniper
         /// These initial values are what a new instance holds before getGeneralSettings runs, and
         /// what Save(false) inserts.
         /// </summary>
-        private string m_popupNotification = string.Format("Enable");
-        private string m_closeNotification = string.Format("After 15 Seconds");
+        private string m_popupNotification = "Enable";
+        private string m_closeNotification = "After 15 Seconds";
 
         /// <summary>
         /// Field initializers run before the constructor body, so the column defaults below are
@@ -100,17 +100,17 @@ namespace Sniper
 
         public cGeneralSettingsDb()
         {
-            ocDBManager = new DBManager.cDBManager("CT.db", null);
+            oDBManager = new DBManager.cDBManager("CT.db", null);
 
             // Only the integer columns take these values as defaults. The notification columns
             // default to an empty string, not to "Enable" or the close text.
             string query = "CREATE TABLE IF NOT EXISTS `tblGeneralSettings`(\r\n                        " +
                             "ID integer primary key autoincrement,\r\n                        " +
-                             "context_menu integer default " + m_contextMenu + "" +
-                             ",launch_startup integer default " + m_launchStartup + "" +
+                             "context_menu integer default " + m_contextMenu +
+                             ",launch_startup integer default " + m_launchStartup +
                              ",popup_notification text(50) default '',close_notification text(50) default '')";
 
-            ocDBManager.Query(query);
+            oDBManager.Query(query);
 
         }
 
@@ -139,7 +139,7 @@ namespace Sniper
                              EscapeSql(m_popupNotification) + "',close_notification = '" +
                              EscapeSql(m_closeNotification) + "' Where ID=" + ID;
 
-                    ocDBManager.Query(query);
+                    oDBManager.Query(query);
                     isSuccess = true;
                 }
                 else
@@ -150,7 +150,7 @@ namespace Sniper
                         m_contextMenu + "','" + m_launchStartup +
                         "','" + EscapeSql(m_popupNotification) + "','" + EscapeSql(m_closeNotification) + "')";
 
-                    ocDBManager.Query(query);
+                    oDBManager.Query(query);
                     isSuccess = true;
                 }
             }
@@ -166,8 +166,8 @@ namespace Sniper
             string query = string.Empty;
             try
             {
-                query = "DELETE FROM tblGeneralSettings WHERE ID =" + ID + "";
-                ocDBManager.Query(query);
+                query = "DELETE FROM tblGeneralSettings WHERE ID =" + ID;
+                oDBManager.Query(query);
                 isSuccess = true;
             }
             catch (Exception ex)
@@ -188,7 +188,7 @@ namespace Sniper
             {
                 // "Where 1" is always true in SQLite, so every row is returned and only the first
                 // is used.
-                dtGeneralSettings = ocDBManager.Select("SELECT * FROM tblGeneralSettings Where 1");
+                dtGeneralSettings = oDBManager.Select("SELECT * FROM tblGeneralSettings Where 1");
 
                 if (dtGeneralSettings != null && dtGeneralSettings.Rows.Count > 0)
                 {
@@ -228,8 +228,8 @@ namespace Sniper
         /// </summary>
         public void Dispose()
         {
-            if (ocDBManager != null)
-                ocDBManager = null;
+            if (oDBManager != null)
+                oDBManager = null;
         }
     }
 }
