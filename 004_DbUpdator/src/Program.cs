@@ -66,7 +66,7 @@ namespace DbUpdator
         /// variables.</returns>
         static bool IntializeValues(string[] Args)
         {
-            bool nRetVal = false;
+            bool bRetVal = false;
             try
             {
                 cErrorLog.LogFilePath = cCommonPath.sLogPath;
@@ -77,17 +77,17 @@ namespace DbUpdator
                 string[] sSplitArgs = Args[0].Split("|".ToCharArray());
                 // nVersion stays the starting version that every update file must exceed;
                 // nCurrentDbVersion is raised as updates are applied.
-                nVersion = nCurrentDbVersion = Int32.Parse(sSplitArgs[0].ToString());
-                m_DownloadPath = sSplitArgs[1].ToString();
-                int nRemovableCount = Int32.Parse(sSplitArgs[2].ToString());
-                m_UpdateDbFilePath = sSplitArgs[3].ToString();
-                nRetVal = true;
+                nVersion = nCurrentDbVersion = Int32.Parse(sSplitArgs[0]);
+                m_DownloadPath = sSplitArgs[1];
+                int nRemovableCount = Int32.Parse(sSplitArgs[2]);
+                m_UpdateDbFilePath = sSplitArgs[3];
+                bRetVal = true;
             }
             catch (Exception ex)
             {
                 cErrorLog.WriteLog("DbUpdator", "IntializeValues", ex.Message);
             }
-            return nRetVal;
+            return bRetVal;
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace DbUpdator
                 {
                     if (string.IsNullOrEmpty(oDb.Key) != true)
                     {                        
-                        oDBAction = (eAction)(Convert.ToInt32(oDb.Value));
+                        oDBAction = (eAction)oDb.Value;
                         switch (oDBAction)
                         {
                             case eAction.NoAction:
@@ -212,7 +212,7 @@ namespace DbUpdator
                                                     }
                                                     File.Copy(oDb.Key, sFileName, true);
 
-                                                    nCurrentDbVersion = (int)eAction.MergeMD5s;
+                                                    nCurrentDbVersion = nDbVersion;
                                                 }
                                                 else
                                                 {
@@ -229,36 +229,34 @@ namespace DbUpdator
 
                                     if (oMergeFileList.Count > 0)
                                     {
-                                        string queryString1 = string.Empty;
                                         cDBManager.DatabasePath = m_UpdateDbFilePath;
                                         oDBManager = new cDBManager("signature.db");
 
                                         // The tables are created if absent so that the reads and
                                         // inserts below work on a fresh or empty signature.db.
-                                        queryString1 = "CREATE TABLE IF NOT EXISTS tblmalwaresig(" +
+                                        queryString = "CREATE TABLE IF NOT EXISTS tblmalwaresig(" +
                                                                           "ID integer primary key autoincrement," +
                                                                           "sig text(255) default ''," +
                                                                           "nameid integer);";
 
-                                        oDBManager.Query(queryString1);
+                                        oDBManager.Query(queryString);
 
-                                        queryString1 = "CREATE TABLE IF NOT EXISTS tblmalwarenames(" +
+                                        queryString = "CREATE TABLE IF NOT EXISTS tblmalwarenames(" +
                                                                           "nameid integer primary key," +
                                                                           "malwarename text(255) default ''" +
                                                                           ");";
-                                        oDBManager.Query(queryString1);
+                                        oDBManager.Query(queryString);
 
 
-                                        queryString1 = "CREATE TABLE IF NOT EXISTS tblVersion(" +
+                                        queryString = "CREATE TABLE IF NOT EXISTS tblVersion(" +
                                                                                     "id INTEGER PRIMARY KEY AUTOINCREMENT," +
                                                                                     "versionnumber INTEGER NOT NULL" +
                                                                                     ");" +
                                                                                     "INSERT INTO tblVersion(versionnumber) SELECT 0 WHERE NOT EXISTS (SELECT 1 FROM tblVersion);";
-                                        oDBManager.Query(queryString1);
+                                        oDBManager.Query(queryString);
 
-                                        DataTable oBigDataTable = new DataTable();
-                                        queryString1 = "SELECT sig,nameid FROM tblmalwaresig;";
-                                        oBigDataTable = oDBManager.Select(queryString1);
+                                        queryString = "SELECT sig,nameid FROM tblmalwaresig;";
+                                        DataTable oBigDataTable = oDBManager.Select(queryString);
                                         // Signatures are keyed in lower case so that later lookups
                                         // ignore case; two stored signatures differing only by
                                         // case make ToDictionary throw, which aborts the whole
@@ -274,9 +272,8 @@ namespace DbUpdator
                                         GC.Collect();
                                         GC.Collect();
                                         GC.Collect();
-                                        DataTable oMalNamesDataTable = new DataTable();
-                                        queryString1 = "SELECT nameid,malwarename FROM tblmalwarenames;";
-                                        oMalNamesDataTable = oDBManager.Select(queryString1);
+                                        queryString = "SELECT nameid,malwarename FROM tblmalwarenames;";
+                                        DataTable oMalNamesDataTable = oDBManager.Select(queryString);
                                         // Names are keyed by nameid; a duplicate nameid likewise
                                         // throws and aborts the update.
                                         Dictionary<int, string> oNameidlist = oMalNamesDataTable.Rows.Cast<DataRow>()
@@ -316,8 +313,8 @@ namespace DbUpdator
                                         }
                                         // The stored version is written once after all merges, so
                                         // it reflects the highest successfully merged file.
-                                        queryString1 = "update tblVersion set versionnumber=" + nCurrentDbVersion;
-                                        oDBManager.Query(queryString1);
+                                        queryString = "update tblVersion set versionnumber=" + nCurrentDbVersion;
+                                        oDBManager.Query(queryString);
 
                                         oDBManager = null;
                                         GC.Collect();
@@ -356,9 +353,8 @@ namespace DbUpdator
                                 // every false-positive file in this pass.
                                 cDBManager.DatabasePath = m_UpdateDbFilePath;
                                 oDBManager = new cDBManager("signature.db");
-                                DataTable oBigDataTable1 = new DataTable();
-                                string queryString2 = "SELECT sig,nameid FROM tblmalwaresig;";
-                                oBigDataTable1 = oDBManager.Select(queryString2);
+                                queryString = "SELECT sig,nameid FROM tblmalwaresig;";
+                                DataTable oBigDataTable1 = oDBManager.Select(queryString);
                                 Dictionary<string, int> oSiglist1 = oBigDataTable1.Rows.Cast<DataRow>()
                                                                         .ToDictionary(x => Convert.ToString(x["sig"]).ToLower(), y => Convert.ToInt32(y["nameid"]));
                                 if (oBigDataTable1 != null)
@@ -370,9 +366,8 @@ namespace DbUpdator
                                 GC.Collect();
                                 GC.Collect();
                                 GC.Collect();
-                                DataTable oMalNamesDataTable1 = new DataTable();
-                                queryString2 = "SELECT nameid,malwarename FROM tblmalwarenames;";
-                                oMalNamesDataTable1 = oDBManager.Select(queryString2);
+                                queryString = "SELECT nameid,malwarename FROM tblmalwarenames;";
+                                DataTable oMalNamesDataTable1 = oDBManager.Select(queryString);
                                 Dictionary<int, string> oNameidlist1 = oMalNamesDataTable1.Rows.Cast<DataRow>()
                                                                             .ToDictionary(x => Convert.ToInt32(x["nameid"]), y => Convert.ToString(y["malwarename"]));
                                 if (oMalNamesDataTable1 != null)
@@ -408,8 +403,8 @@ namespace DbUpdator
                                 }
                                 // The version is written after all false-positive files are
                                 // applied, using the highest version reached.
-                                string queryString3 = "update tblVersion set versionnumber=" + nCurrentDbVersion;
-                                oDBManager.Query(queryString3);
+                                queryString = "update tblVersion set versionnumber=" + nCurrentDbVersion;
+                                oDBManager.Query(queryString);
 
                                 oDBManager = null;
                                 GC.Collect();
@@ -510,15 +505,14 @@ namespace DbUpdator
             {
                 // The update file is opened from its own folder, while o_DBManager points at the
                 // installed signature.db.
-                cDBManager oDBManager1 = new cDBManager(Path.GetFileName(sFilePath), Path.GetDirectoryName(sFilePath));
-                string tableName = "SELECT * FROM tblmalwaresig";
-                DataTable oTDTableSig = new DataTable();
-                oTDTableSig = oDBManager1.Select(tableName);
+                cDBManager oUpdateDBManager = new cDBManager(Path.GetFileName(sFilePath), Path.GetDirectoryName(sFilePath));
+                string sSelectQuery = "SELECT * FROM tblmalwaresig";
+                DataTable oUpdateSigTable = oUpdateDBManager.Select(sSelectQuery);
                 string queryString = string.Empty;
                 // Only signatures already present locally produce a delete; comparison and
                 // deletion both use the lower-cased text, and single quotes are doubled so the
                 // value stays a valid SQL literal.
-                string[] rowDeleteFromSig = oTDTableSig.Rows.Cast<DataRow>()
+                string[] rowDeleteFromSig = oUpdateSigTable.Rows.Cast<DataRow>()
                                                            .Where(x => o_SigList.ContainsKey(Convert.ToString(x["sig"]).ToLower()))
                                                            .Select(x => string.Format("delete from tblmalwaresig where sig = '{0}';", Convert.ToString(x["sig"]).ToLower().Replace("'", "''")))
                                                            .ToArray();
@@ -531,12 +525,11 @@ namespace DbUpdator
                 }
 
                 queryString = string.Empty;
-                tableName = "SELECT * FROM tblmalwarenames";
-                DataTable oTDTblName = new DataTable();
-                oTDTblName = oDBManager1.Select(tableName);
+                sSelectQuery = "SELECT * FROM tblmalwarenames";
+                DataTable oUpdateNameTable = oUpdateDBManager.Select(sSelectQuery);
                 // A malware name is removed when its nameid exists locally, regardless of the name
                 // text in the update file.
-                string[] rowDeleteFromMalName = oTDTblName.Rows.Cast<DataRow>()
+                string[] rowDeleteFromMalName = oUpdateNameTable.Rows.Cast<DataRow>()
                                                                  .Where(x => o_NameIdList.ContainsKey(Convert.ToInt32(x["nameid"])))
                                                                  .Select(x => string.Format("delete from tblmalwarenames where nameid = '{0}';", Convert.ToInt32(x["nameid"])))
                                                                  .ToArray();
@@ -564,15 +557,14 @@ namespace DbUpdator
             bool bRetVal = false;
             try
             {
-                cDBManager oDBManager1 = new cDBManager(Path.GetFileName(sFilePath), Path.GetDirectoryName(sFilePath));
-                string tableName = "SELECT * FROM tblmalwaresig";
-                DataTable oTDTableSig = new DataTable();
-                oTDTableSig = oDBManager1.Select(tableName);
+                cDBManager oUpdateDBManager = new cDBManager(Path.GetFileName(sFilePath), Path.GetDirectoryName(sFilePath));
+                string sSelectQuery = "SELECT * FROM tblmalwaresig";
+                DataTable oUpdateSigTable = oUpdateDBManager.Select(sSelectQuery);
                 string queryString = string.Empty;
                 int nRowCount = 1000;
                 // Only signatures not already known locally, compared in lower case, become
                 // inserts; quotes in the signature are doubled.
-                string[] rowInsertIntoSig = oTDTableSig.Rows.Cast<DataRow>()
+                string[] rowInsertIntoSig = oUpdateSigTable.Rows.Cast<DataRow>()
                                                             .Where(x => oSiglist.ContainsKey(Convert.ToString(x["sig"]).ToLower()) == false)
                                                             .Select(x => string.Format("insert into tblmalwaresig(sig,nameid) values('{0}',{1});", Convert.ToString(x["sig"]).ToLower().Replace("'", "''"), Convert.ToInt32(x["nameid"])))
                                                             .ToArray();
@@ -588,23 +580,22 @@ namespace DbUpdator
                     if (string.IsNullOrEmpty(queryString) != true)
                     {
                         oDBManager.Query(queryString);
-                        Dictionary<string, int> tdatSet1 = oTDTableSig.Rows.Cast<DataRow>()
+                        Dictionary<string, int> oNewSiglist = oUpdateSigTable.Rows.Cast<DataRow>()
                                                                     .Where(x => oSiglist.ContainsKey(Convert.ToString(x["sig"]).ToLower()) == false)
                                                                     .ToDictionary(x => Convert.ToString(x["sig"]).ToLower(), y => Convert.ToInt32(y["nameid"]));
                         // New signatures are added to the shared list so that later update files
                         // in the same run do not insert them again.
-                        tdatSet1.ToList().ForEach(x => oSiglist.Add(x.Key, x.Value));
+                        oNewSiglist.ToList().ForEach(x => oSiglist.Add(x.Key, x.Value));
                     }
                 }
 
                 queryString = string.Empty;
-                tableName = "SELECT * FROM tblmalwarenames";
-                DataTable oTDTblName = new DataTable();
-                oTDTblName = oDBManager1.Select(tableName);
+                sSelectQuery = "SELECT * FROM tblmalwarenames";
+                DataTable oUpdateNameTable = oUpdateDBManager.Select(sSelectQuery);
 
                 // Names are inserted only for nameids not yet known; the name text keeps its case
                 // and has its quotes doubled.
-                string[] rowInsertIntoMalName = oTDTblName.Rows.Cast<DataRow>()
+                string[] rowInsertIntoMalName = oUpdateNameTable.Rows.Cast<DataRow>()
                                                                  .Where(x => oNameidlist.ContainsKey(Convert.ToInt32(x["nameid"])) == false)
                                                                  .Select(x => string.Format("insert into tblmalwarenames(malwarename,nameid) values('{0}',{1});", Convert.ToString(x["malwarename"]).Replace("'", "''"), Convert.ToInt32(x["nameid"])))
                                                                  .ToArray();
@@ -612,12 +603,12 @@ namespace DbUpdator
                 if (string.IsNullOrEmpty(queryString) != true)
                 {
                     oDBManager.Query(queryString);
-                    Dictionary<int, string> tdatSet2 = oTDTblName.Rows.Cast<DataRow>()
+                    Dictionary<int, string> oNewNameidlist = oUpdateNameTable.Rows.Cast<DataRow>()
                                                                 .Where(x => oNameidlist.ContainsKey(Convert.ToInt32(x["nameid"])) == false)
                                                                 .ToDictionary(x => Convert.ToInt32(x["nameid"]), y => Convert.ToString(y["malwarename"]));
                     // The shared name list is updated the same way so later files skip these
                     // nameids.
-                    tdatSet2.ToList().ForEach(x => oNameidlist.Add(x.Key, x.Value));
+                    oNewNameidlist.ToList().ForEach(x => oNameidlist.Add(x.Key, x.Value));
                 }
                 bRetVal = true;
             }
