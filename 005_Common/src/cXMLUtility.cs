@@ -12,7 +12,7 @@ namespace Common
         /// One serializer is cached per Type and reused by both methods, so the type's serializer
         /// is built only on first use. The dictionary is locked while it is read or filled.
         /// </summary>
-        static Dictionary<object, object> serializers = new Dictionary<object, object>();
+        static Dictionary<Type, XmlSerializer> serializers = new Dictionary<Type, XmlSerializer>();
 
         /// <summary>
         /// Returns indented XML with no declaration, or an empty string if serialization fails; the
@@ -47,14 +47,14 @@ namespace Common
 
                 lock (serializers)
                 {
-                    if (serializers.ContainsKey(obj.GetType()))
+                    if (serializers.ContainsKey(objType))
                     {
-                        xmlSerializer = (XmlSerializer) serializers[obj.GetType()];
+                        xmlSerializer = serializers[objType];
                     }
                     else
                     {
-                        xmlSerializer = new XmlSerializer(obj.GetType());
-                        serializers.Add(obj.GetType(), xmlSerializer);
+                        xmlSerializer = new XmlSerializer(objType);
+                        serializers.Add(objType, xmlSerializer);
                     }
                 }
 
@@ -75,7 +75,7 @@ namespace Common
             }
             catch (Exception objEx)
             {
-                Common.cErrorLog.WriteLog("cXMLUtility", "GetXMLStringFromObject", objEx.Message);
+                cErrorLog.WriteLog("cXMLUtility", "GetXMLStringFromObject", objEx.Message);
             }
 
             return strReturn;
@@ -106,7 +106,7 @@ namespace Common
                 {
                     if (serializers.ContainsKey(objType))
                     {
-                        objSerializer = (XmlSerializer)serializers[objType];
+                        objSerializer = serializers[objType];
                     }
                     else
                     {
@@ -120,7 +120,7 @@ namespace Common
             }
             catch (Exception ex)
             {
-                Common.cErrorLog.WriteLog("cXMLUtility", "ParseObjectFromXMLString", ex.Message);
+                cErrorLog.WriteLog("cXMLUtility", "ParseObjectFromXMLString", ex.Message);
             }
             
 
