@@ -345,7 +345,7 @@ namespace DBManager
         {
             DataTable dtCleanTitles = null;
             int RecCount = 0;
-            string query = string.Empty; ;
+            string query = string.Empty;
             try
             {
                 if (CleanAppID == 0)

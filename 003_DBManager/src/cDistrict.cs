@@ -244,7 +244,7 @@ namespace DBManager
         {
             DataTable dtDistrict = null;
             int RecCount = 0;
-            string query = string.Empty; ;
+            string query = string.Empty;
             try
             {
                 if (StateID == 0)
@@ -284,7 +284,7 @@ namespace DBManager
         {
             DataTable dtDistrict = null;
             long Cnt = 0;
-            string query = string.Empty; ;
+            string query = string.Empty;
             try
             {
                 // "Where 1=1" lets every optional filter be appended with a leading And.
