@@ -71,8 +71,7 @@ namespace ScanEngine
             {
                 DBManager.cDBManager.DatabasePath = sDbFilePath;
                 cManualExclusions oManualExclusions = new cManualExclusions();
-                DataTable dtExclusions = new DataTable();
-                dtExclusions = oManualExclusions.GetList(-1);
+                DataTable dtExclusions = oManualExclusions.GetList(-1);
                 if (dtExclusions != null)
                 {
                     m_lsExcludeFiles = new List<string>();
@@ -254,7 +253,7 @@ namespace ScanEngine
 
                 if (m_lsExcludeFiles != null)
                 {
-                    List<string> lsMatchingData = m_lsExcludeFiles.Where(X => X.Equals(sFilePath)).ToList(); ;
+                    List<string> lsMatchingData = m_lsExcludeFiles.Where(X => X.Equals(sFilePath)).ToList();
                     if (lsMatchingData != null && lsMatchingData.Count > 0)
                     {
                         bExcludeFile = true;
@@ -267,7 +266,7 @@ namespace ScanEngine
                 {
                     if (m_lsExcludeFolders != null)
                     {
-                        List<string> lsMatchingData = m_lsExcludeFolders.Where(x => sFilePath.StartsWith(x.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar)).ToList(); ;
+                        List<string> lsMatchingData = m_lsExcludeFolders.Where(x => sFilePath.StartsWith(x.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar)).ToList();
                         if (lsMatchingData != null && lsMatchingData.Count > 0)
                         {
                             bExcludeFile = true;

@@ -28,44 +28,11 @@ namespace ScanEngine
 
         #region << Private Variables >>
 
-        delScanProgress m_ScanProgress;
         /// <summary>
         /// Guards the progress counters; the handler itself may be null.
         /// </summary>
         readonly object m_oScanProgressLock = new object();
-        /// <summary>
-        /// Add and remove use a compare-and-swap loop, so handlers can be attached from any thread
-        /// without a lock. If another thread changes the delegate between the read and the swap,
-        /// the loop retries with the newer value.
-        /// </summary>
-        public event delScanProgress ScanProgress
-        {
-            add
-            {
-                delScanProgress ScanProgress = m_ScanProgress;
-                delScanProgress Temp;
-                do
-                {
-                    Temp = ScanProgress;
-                    delScanProgress NewValue = (delScanProgress)Delegate.Combine(Temp, value);
-                    ScanProgress = System.Threading.Interlocked.CompareExchange<delScanProgress>(ref m_ScanProgress, NewValue, Temp);
-                }
-                while (ScanProgress != Temp);
-            }
-
-            remove
-            {
-                delScanProgress ScanProgress = m_ScanProgress;
-                delScanProgress Temp;
-                do
-                {
-                    Temp = ScanProgress;
-                    delScanProgress NewValue = (delScanProgress)Delegate.Remove(Temp, value);
-                    ScanProgress = System.Threading.Interlocked.CompareExchange<delScanProgress>(ref m_ScanProgress, NewValue, Temp);
-                }
-                while (ScanProgress != Temp);
-            }
-        }
+        public event delScanProgress ScanProgress;
 
         /// <summary>
         /// Pausing resets this event in IsScanPause, and PauseScan waits on it. It is recreated
@@ -1191,7 +1158,7 @@ namespace ScanEngine
                     PauseScan();
                     if (m_bAbortScan)
                         return;
-                    if (m_ScanProgress != null)
+                    if (ScanProgress != null)
                     {
                         cScanProgress oScanProgress = new cScanProgress();
                         oScanProgress.CurrentFilePath = m_sLastScannedFilePath;
@@ -1219,7 +1186,7 @@ namespace ScanEngine
                             case eScanState.ePreScan:
                                 break;
                         }
-                        m_ScanProgress(this, oScanProgress);
+                        ScanProgress(this, oScanProgress);
                     }
                 }
             }
