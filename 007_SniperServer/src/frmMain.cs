@@ -700,7 +700,6 @@ namespace SniperServer
 
         void oDriveDetector_DeviceRemoved(object sender, DriveDetectorEventArgs e)
         {
-            string sMessage = "Drive removed " + e.Drive;
             e.HookQueryRemove = true;
         }
 

@@ -30,7 +30,7 @@ namespace SniperServer
                 m_MalwareName = value;
                 // Setting the name rewrites the label at once through the resource format, so this
                 // works only after the constructor has built the controls.
-                lblMalwareName.Text = string.Format(SniperServer.Properties.Resources.Popup_FoundMalwareName, m_MalwareName);
+                lblMalwareName.Text = string.Format(Properties.Resources.Popup_FoundMalwareName, m_MalwareName);
             }
         }
 
@@ -43,7 +43,7 @@ namespace SniperServer
             set
             {
                 m_MalwareFilePath = value;
-                lblFilePath.Text = string.Format(SniperServer.Properties.Resources.Popup_FoundMalwarePath, m_MalwareFilePath);
+                lblFilePath.Text = string.Format(Properties.Resources.Popup_FoundMalwarePath, m_MalwareFilePath);
             }
         }
 
