@@ -831,7 +831,7 @@ namespace DBManager
         public bool CheckIsRegistered()
         {
             DataTable dt = null;
-            bool nRetVal= false;
+            bool bRetVal = false;
             try
             {
                 string strSQL = @"SELECT * FROM tblCustRegistration";
@@ -840,7 +840,7 @@ namespace DBManager
 
                 if (dt != null)
                 {
-                    nRetVal = dt.Rows.Count>0;
+                    bRetVal = dt.Rows.Count>0;
                 }
             }
             catch (Exception ex)
@@ -856,7 +856,7 @@ namespace DBManager
                 }
             }
 
-            return nRetVal;
+            return bRetVal;
         }
         public void Dispose()
         {

@@ -283,7 +283,7 @@ namespace DBManager
         private long IsExist(long StateID = 0, string sDistrictName = "")
         {
             DataTable dtDistrict = null;
-            long Cnt = 0;
+            long existingID = 0;
             string query = string.Empty;
             try
             {
@@ -301,7 +301,7 @@ namespace DBManager
                 if (dtDistrict != null)
                 {
                     if (dtDistrict.Rows.Count > 0)
-                        Cnt = (long)dtDistrict.Rows[0]["ID"];
+                        existingID = (long)dtDistrict.Rows[0]["ID"];
                 }
             }
             catch (Exception ex)
@@ -316,7 +316,7 @@ namespace DBManager
                 }
                 query = string.Empty;
             }
-            return Cnt;
+            return existingID;
         }
 
         /// <summary>
