@@ -325,7 +325,6 @@ namespace ScanEngine
                         arrFiles = Directory.GetFiles(sFolder);
                         m_TotalFileObjectCount += arrFiles.Length;
                         arrFiles = null;
-                        arrFiles = new string[] {};
                     }
                     catch (Exception)
                     {
@@ -550,13 +549,13 @@ namespace ScanEngine
                         continue;
                     foreach (string sFolderPath in Directory.GetDirectories(sDrives))
                     {
-                        Thread oTestThread = new Thread(ParseFolder);
-                        oTestThread.IsBackground = true;
+                        Thread oParseThread = new Thread(ParseFolder);
+                        oParseThread.IsBackground = true;
                         lock (oThreadList)
                         {
-                            oThreadList.Add(oTestThread);
+                            oThreadList.Add(oParseThread);
                         }
-                        oTestThread.Start(sFolderPath);
+                        oParseThread.Start(sFolderPath);
                     }
                 }
 

@@ -87,10 +87,10 @@ namespace ScanEngine
                         if (!string.IsNullOrEmpty(sDefValue))
                         {
                             sDefValue = sDefValue.ToLower();
-                            string sTartPath = objDrive.ToLower();
+                            string sDrivePath = objDrive.ToLower();
                             // A device backing more than one drive letter makes Add throw, which
                             // ends the whole method through the outer catch.
-                            dictDriveMap.Add(sDefValue, sTartPath);
+                            dictDriveMap.Add(sDefValue, sDrivePath);
                         }
                     }
                 }
