@@ -14,6 +14,18 @@ namespace Common
         /// </summary>
         static Dictionary<Type, XmlSerializer> serializers = new Dictionary<Type, XmlSerializer>();
 
+        private static XmlSerializer GetSerializer(Type objType)
+        {
+            lock (serializers)
+            {
+                if (!serializers.ContainsKey(objType))
+                {
+                    serializers.Add(objType, new XmlSerializer(objType));
+                }
+                return serializers[objType];
+            }
+        }
+
         /// <summary>
         /// Returns indented XML with no declaration, or an empty string if serialization fails; the
         /// failure is logged, not thrown.
@@ -45,18 +57,7 @@ namespace Common
 
                 System.Xml.XmlWriter xmlWriter = System.Xml.XmlWriter.Create(strWriter,settings);
 
-                lock (serializers)
-                {
-                    if (serializers.ContainsKey(objType))
-                    {
-                        xmlSerializer = serializers[objType];
-                    }
-                    else
-                    {
-                        xmlSerializer = new XmlSerializer(objType);
-                        serializers.Add(objType, xmlSerializer);
-                    }
-                }
+                xmlSerializer = GetSerializer(objType);
 
                 xmlSerializer.Serialize(xmlWriter, obj, xmlSerializerNamespace);
 
@@ -102,18 +103,7 @@ namespace Common
                 // The text is encoded as UTF-8 bytes, so the reader parses it as UTF-8.
                 memStream = new MemoryStream(Encoding.UTF8.GetBytes(strXML));
                 
-                lock (serializers)
-                {
-                    if (serializers.ContainsKey(objType))
-                    {
-                        objSerializer = serializers[objType];
-                    }
-                    else
-                    {
-                        objSerializer = new XmlSerializer(objType);
-                        serializers.Add(objType, objSerializer);
-                    }
-                }
+                objSerializer = GetSerializer(objType);
 
                objReturn = objSerializer.Deserialize(memStream);
                 
