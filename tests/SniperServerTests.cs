@@ -47,6 +47,10 @@ namespace Tests
                 Assert.Equal("1|Test.Sample0", Send("SniperServer", "2|" + sBad));
                 Assert.Equal("0|", Send("SniperServer", "2|" + sGood));
                 Assert.Equal("-1|", Send("SniperServer", "2|" + sGood + ".missing"));
+                // Many clients at once, as a scan's threads send: each waiting one is answered.
+                string[] arrAnswers = Enumerable.Range(0, 200).AsParallel().WithDegreeOfParallelism(16)
+                    .Select(i => Send("SniperServer", "2|" + sBad)).ToArray();
+                Assert.All(arrAnswers, x => Assert.Equal("1|Test.Sample0", x));
                 Assert.Equal("0", Send("SniperServerForClient", sBad, true));
                 Assert.Equal("1", Send("SniperServerForClient", sGood, true));
                 Assert.True(File.Exists(sBad));

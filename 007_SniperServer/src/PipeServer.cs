@@ -52,10 +52,10 @@ namespace ServiceController
                 {
                     oPipe.WaitForConnection();
                     NamedPipeServerStream oClientPipe = oPipe;
+                    oPipe = NewPipe();
                     Thread oThread = new Thread(() => Serve(oClientPipe));
                     oThread.IsBackground = true;
                     oThread.Start();
-                    oPipe = NewPipe();
                 }
                 catch (Exception ex)
                 {
